@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ZENVOVIK
+{
+		[ExecuteInEditMode]
+		public class BundleConfigurator: MonoBehaviour
+		{
+		
+					
+	}
+}

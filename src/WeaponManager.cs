@@ -1,0 +1,144 @@
+using UnityEngine;
+using System.Collections.Generic;
+using UnityStandardAssets.CrossPlatformInput;
+
+
+namespace ZENVOVIK
+{
+public class WeaponManager:MonoBehaviour 
+	{
+	    public static WeaponManager WEAPON_MANAGER=null;
+	    
+	    
+	    public GameObject genericBullet;
+	    
+	    private int actualPhyBulletIndex=0;
+	    private List<GenericPhyBullet>phyBulletList=new List<GenericPhyBullet>();
+	    
+	    
+	    public GameObject weaponsPrefab;
+	    public GameObject shootLightPrefab;
+	    public GameObject ManualWeaponPrefab;
+	    
+	    private int actualShootLighttIndex=0;
+	    private List<float>shootLightCounterList=new List<float>();
+	    private List<GameObject>shootLightList=new List<GameObject>();
+	    
+	    
+	   
+	    
+	    //---------------------------------------------------------------------------------------------------
+	    void Awake()
+	    {
+	    WEAPON_MANAGER=this; 
+	    }
+	    
+	    
+	    
+	    //---------------------------------------------------------------------------------------------------
+	    void Start()
+	    {
+	    ConfigSaver.LoadIfNotExists();
+	    
+	    CreateShootLights();
+	    CreatePhyBullets();
+	    }
+	    
+	    
+	    //---------------------------------------------------------------------------------------------------
+	    void CreateShootLights()
+	    {
+	    for(int i=0;i<9;i++)
+	    {
+	    GameObject newLight=GameObject.Instantiate(shootLightPrefab)as GameObject;
+	    newLight.gameObject.SetActive(false);
+	    
+	    shootLightList.Add(newLight);
+	    shootLightCounterList.Add(0f);
+	    }
+	    }
+	    
+	    
+	    //---------------------------------------------------------------------------------------------------
+	    void CreatePhyBullets()
+	    {
+	    GameObject parentBlood=BasicFunctions.CreateContainerIfNotExists("PHY_BULLETS");
+		
+		for(int i=0;i<40;i++)
+		{
+		GameObject newBlood=GameObject.Instantiate(genericBullet)as GameObject;
+	    newBlood.transform.parent=parentBlood.transform;
+		
+	    newBlood.gameObject.SetActive(false);
+	    
+		GenericPhyBullet gB=newBlood.GetComponent<GenericPhyBullet>();
+		
+	    phyBulletList.Add(gB);
+		}
+	    }
+	    
+	    
+	    //---------------------------------------------------------------------------------------------------
+	    private void ShowShootLight(GenericWeapon weapon)
+	    {
+	    shootLightCounterList[actualShootLighttIndex]=.1f;
+	    shootLightList[actualShootLighttIndex].transform.position=weapon.GetActualWeaponLaunchZone().transform.position;
+	    shootLightList[actualShootLighttIndex].transform.rotation=weapon.GetActualWeaponLaunchZone().transform.rotation;
+	    shootLightList[actualShootLighttIndex].transform.parent=weapon.GetActualWeaponLaunchZone().transform;
+	    shootLightList[actualShootLighttIndex].gameObject.SetActive(true);
+	    
+	    actualShootLighttIndex++;
+	    if(actualShootLighttIndex>=shootLightList.Count)
+	    {
+	    actualShootLighttIndex=0;
+	    }
+	    }
+	    
+	    
+	    //---------------------------------------------------------------------------------------------------
+	    public void ShootNewPhyBullet(bool AIShoot,GenericControllable shooter,GenericWeapon weapon,string zone)
+	    {
+	    ShowShootLight(weapon);
+	    
+	    for(int i=0;i<weapon.numberOfBullesPerShoot;i++)
+	    {
+	    GenericPhyBullet bulSHO=phyBulletList[actualPhyBulletIndex];
+	    if(bulSHO!=null&&bulSHO.gameObject!=null)
+	    {
+	    weapon.GetComponent<AudioSource>().Play();
+	    bulSHO.gameObject.SetActive(true);
+	    bulSHO.Shoot(AIShoot,shooter.gameObject,weapon,4f);
+	    }
+	    else
+	    {
+	    print("NOTE -> phy bullet already destroyed -> actualPhyBulletIndex: "+actualPhyBulletIndex);
+	    }
+	    actualPhyBulletIndex++;
+	    if(actualPhyBulletIndex>=phyBulletList.Count)
+	    {
+	    actualPhyBulletIndex=0;
+	    }
+        }
+	    }
+	    
+	    
+	    //---------------------------------------------------------------------------------------------------
+	    public float GetActualWeaponDispersion()
+	    {
+	    return 0.05f;
+	    }
+	    
+	    
+	    //---------------------------------------------------------------------------------------------------
+	    void Update()
+	    {
+	    for(int i=0;i<shootLightList.Count;i++)
+	    {
+	    shootLightList[i].gameObject.SetActive(shootLightCounterList[i]>0);
+	    shootLightCounterList[i]-=Time.deltaTime;
+	    }
+	    }
+	    
+	}
+	
+}

@@ -460,6 +460,8 @@ namespace ZENVOVIK
 
 				if(MainManager.MAIN_MANAGER.mainCharacter.SpecialIndex == this.SpecialIndex && !SceneConnector.STORE_PAUSE && !SceneConnector.PAUSE_MODE && !SceneConnector.SPECIAL_PAUSE)
 				{
+					if(UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("LightSirenButton"))
+						lightSirenEnabled = !lightSirenEnabled;
 					lightSiren.gameObject.SetActive(lightSirenEnabled);
 				}
 				else

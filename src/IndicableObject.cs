@@ -40,7 +40,7 @@ namespace ZENVOVIK
 					case IndicatorType.car: MiniMapManager.MINIMAP_MANAGER.AddSpecialCarIndicator(this);break;
 					case IndicatorType.player: MiniMapManager.MINIMAP_MANAGER.AddSpecialPlayerIndicator(this);break;
 					case IndicatorType.place: MiniMapManager.MINIMAP_MANAGER.AddSpecialPlaceIndicator(this);break;
-					case IndicatorType.bought: MiniMapManager.MINIMAP_MANAGER.AddSpecialPlaceIndicator(this);break;
+					case IndicatorType.bought: MiniMapManager.MINIMAP_MANAGER.AddSpecialBoughtIndicator(this);break;
 
 				}
 

@@ -778,7 +778,7 @@ public class InputManager : MonoBehaviour
 			CarButtons.gameObject.SetActive(MainManager.MAIN_MANAGER.mainCharacter.GetControlType() == GenericControllable.cControlType.earth && !Pedestrian.MAIN_PEDESTRIAN.EnableSpecialCamera && !Pedestrian.MAIN_PEDESTRIAN.Swimming);
 			AirButtons.gameObject.SetActive(MainManager.MAIN_MANAGER.mainCharacter.GetControlType() == GenericControllable.cControlType.air && !Pedestrian.MAIN_PEDESTRIAN.EnableSpecialCamera && !Pedestrian.MAIN_PEDESTRIAN.Swimming);
 			WaterButtons.gameObject.SetActive(MainManager.MAIN_MANAGER.mainCharacter.GetControlType() == GenericControllable.cControlType.sea && !Pedestrian.MAIN_PEDESTRIAN.EnableSpecialCamera);
-			HumanButtons.gameObject.SetActive(MainManager.MAIN_MANAGER.mainCharacter.GetControlType() == GenericControllable.cControlType.none && !Pedestrian.MAIN_PEDESTRIAN.EnableSpecialCamera);
+			HumanButtons.gameObject.SetActive(MainManager.MAIN_MANAGER.mainCharacter.GetControlType() == GenericControllable.cControlType.people && !Pedestrian.MAIN_PEDESTRIAN.EnableSpecialCamera);
 			if(AnimalButtons)
 			{
 				AnimalButtons.gameObject.SetActive(MainManager.MAIN_MANAGER.mainCharacter.GetControlType() == GenericControllable.cControlType.animal && !Pedestrian.MAIN_PEDESTRIAN.EnableSpecialCamera);

@@ -47,6 +47,7 @@ namespace ZENVOVIK
 		private void Start()
 		{
 			ConfigSaver.LoadIfNotExists();
+			AdsManager.LoadIfNotExists();
 			this.MainPedestrian = GameObject.Find ("MainPedestrian").GetComponent<GenericControllable>();
 			this.RaceCamera = GameObject.Find ("RaceCamera").GetComponent<RaceCamera>();
 			this.mainCharacter = MainPedestrian;
@@ -270,6 +271,7 @@ namespace ZENVOVIK
 		// Update is called once per frame
 		private void Update()
 		{
+			AdsManager.ADS_MANAGER.Update();
 			if(VehicleManager.VEHICLE_MANAGER){
 
 				this.actionEnterOrExitVehicle = false;

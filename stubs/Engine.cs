@@ -46,7 +46,7 @@ namespace UnityEngine
 			Time.Reset ();
 			Application.loadedLevel = -1;
 			Physics.gravity = new Vector3 (0, -9.81f, 0);
-			Camera.ResetMain ();
+			Physics.Forget ();
 			UnityStandardAssetsInputReset ();
 		}
 

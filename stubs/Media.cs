@@ -80,7 +80,7 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material sharedMaterial;
-		bool own;
+		[NonSerialized] bool own;
 
 		// No camera draws here: an enabled renderer on an active object counts as seen.
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
@@ -143,8 +143,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-
-		internal static void ResetMain () { }
 
 		// Plain: the ray leaves the camera along its view, bent by the point's offset from the centre.
 		public Ray ScreenPointToRay (Vector3 p)

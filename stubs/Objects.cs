@@ -91,6 +91,8 @@ namespace UnityEngine
 			trans.gameObject = this;
 			components.Add (trans);
 			isPrefab = Engine.buildingPrefabs;
+			// made at run time, it is live at once: its components get Awake as they are added
+			awoken = !isPrefab && !Engine.building;
 			Engine.objects.Add (this);
 			foreach (Type t in types)
 				if (t != typeof(RectTransform) && t != typeof(Transform))
@@ -196,8 +198,8 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoken, started;
-		internal List<Coroutine> coroutines = new List<Coroutine> ();
+		[NonSerialized] internal bool awoken, started;
+		[NonSerialized] internal List<Coroutine> coroutines = new List<Coroutine> ();
 
 		public Coroutine StartCoroutine (IEnumerator routine)
 		{
@@ -358,7 +360,7 @@ namespace UnityEngine
 				rotation = Quaternion.LookRotation (d, worldUp);
 		}
 
-		public T GetComponentInChildrenOrSelf<T> (bool onlyFirst, List<T> into)
+		internal T GetComponentInChildrenOrSelf<T> (bool onlyFirst, List<T> into)
 		{
 			foreach (Component c in gameObject.components)
 				if (c is T) {
@@ -476,7 +478,7 @@ namespace UnityEngine
 			bool engineType = from.GetType ().Assembly == typeof(Cloner).Assembly;
 			for (Type t = from.GetType (); t != typeof(Component) && t != typeof(MonoBehaviour); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.IsInitOnly || f.Name == "awoken" || f.Name == "started" || f.Name == "coroutines")
+					if (f.IsInitOnly || f.IsNotSerialized)
 						continue;
 					if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField> () == null)
 						continue;

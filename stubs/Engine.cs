@@ -32,6 +32,10 @@ namespace UnityEngine
 		/// <summary>Forgets every object, level and setting, for a fresh run.</summary>
 		public static void Reset ()
 		{
+			// As when play stops, the behaviours that woke get OnDestroy (the scripts clear their static lists there).
+			foreach (MonoBehaviour b in behaviours.ToArray ())
+				if (b.awoken && !b.destroyed && !b.gameObject.destroyed)
+					Send (b, "OnDestroy");
 			foreach (GameObject go in objects.ToArray ())
 				go.destroyed = true;
 			objects.Clear ();
@@ -198,24 +202,40 @@ namespace UnityEngine
 					Send (c, message, arg);
 		}
 
+		// As in Unity, a behaviour switched on during the frame gets Start before its first message;
+		// every behaviour waiting to start then starts together, as Unity runs the pending Starts
+		// before the Updates (so a pedestrian's Update can't switch its weapons off unstarted).
 		static void Each (string message)
 		{
-			foreach (MonoBehaviour b in behaviours.ToArray ())
+			foreach (MonoBehaviour b in behaviours.ToArray ()) {
+				if (Live (b) && !b.started)
+					StartPending ();
 				if (Live (b))
 					Send (b, message);
+			}
+		}
+
+		// Those that a Start makes or switches on start in the same pass.
+		static void StartPending ()
+		{
+			for (bool again = true; again;) {
+				again = false;
+				foreach (MonoBehaviour b in behaviours.ToArray ())
+					if (Live (b) && !b.started) {
+						if (!b.awoken)
+							Awaken (b);
+						b.started = true;
+						Send (b, "Start");
+						again = true;
+					}
+			}
 		}
 
 		/// <summary>Runs one frame of 1/50 s of game time.</summary>
 		public static void Frame ()
 		{
 			Time.Advance ();
-			foreach (MonoBehaviour b in behaviours.ToArray ())
-				if (Live (b) && !b.started) {
-					if (!b.awoken)
-						Awaken (b);
-					b.started = true;
-					Send (b, "Start");
-				}
+			StartPending ();
 			CrossPlatformInputHook ();
 			Each ("FixedUpdate");
 			Physics.Step (Time.fixedDeltaTime * (Time.timeScale > 0 ? 1 : 0));

@@ -169,7 +169,13 @@ namespace UnityEngine
 
 		public GameObject gameObject {
 			get { return owner; }
-			internal set { owner = value; name = value.name; }
+			internal set { owner = value; base.name = value.name; }
+		}
+
+		/// <summary>As in Unity, a component's name is its GameObject's.</summary>
+		public new string name {
+			get { return owner != null ? owner.name : base.name; }
+			set { if (owner != null) owner.name = value; else base.name = value; }
 		}
 
 		public Transform transform { get { return owner.transform; } }

@@ -1,7 +1,7 @@
 // Stand-ins for the outside packages the scripts use, each written from its callers:
 // the standard assets' cross-platform input, image effects and water; the vehicle-physics package
 // (VehicleParent, VehicleAssist, BasicInput, FollowAI); SmoothMouseLook; the ad service
-// (Advertisement: no ad network here, so never ready); the push service (OneSignal); analytics.
+// (Advertisement: no ad network here, so never ready; Show logs the request); the push service (OneSignal); analytics.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -174,8 +174,8 @@ namespace UnityEngine.Advertisements
 	{
 		public static bool IsReady () { return false; }
 		public static bool IsReady (string zone) { return false; }
-		public static void Show () { }
-		public static void Show (string zone) { }
+		public static void Show () { Debug.Log ("Advertisement.Show"); }
+		public static void Show (string zone) { Debug.Log ("Advertisement.Show " + zone); }
 	}
 }
 

@@ -33,7 +33,7 @@ namespace ZENVOVIK
 
 		private bool actionEnterOrExitVehicle = false;
 
-		private EnteringVehicleState enteringVehicleState = EnteringVehicleState.allDone;
+		private EnteringVehicleState enteringVehicleState = EnteringVehicleState.positionateCorrectVehicle;
 		private LeavingVehicleState leavingVehicleState = LeavingVehicleState.allDone;
 		private GenericVehicle lastRealVehicle = null;
 

@@ -1,5 +1,5 @@
 // Rules the jobs rest on, through the game's own classes: the spline that traffic, recoil and the
-// UI animations walk, and the saved progress file.
+// UI animations walk, the saved progress file, and the shops' refusals.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -59,6 +59,20 @@ namespace Tests
 				File.WriteAllText (f, "");
 			Assert.Equal (0, new ConfigSaver ().parameters.actualTotalCash);
 			ConfigSaver.CONFIG_SAVER = null;
+		}
+
+		[Fact]
+		public void StoreWithNothingSelectedOffersNothingAndADeadPlayerGetsNoMedkit ()
+		{
+			Play.Start ();
+			Play.Do ("press Store", "press PropertiesButton", "wait 0.1");
+			Assert.Equal ("NOTHING SELECTED", Play.Find ("SeletecStoreDescriptionText").GetComponent<UnityEngine.UI.Text> ().text);
+			Assert.Null (Play.Find ("StoreUnlockButton"));
+			Play.Do ("press StoreContinueButton", "wait 0.1");
+			Pedestrian.MAIN_PEDESTRIAN.Hit (Vector3.zero, 2, 1000, false, false, false, "test");
+			Play.Do ("wait 1", "press Pause", "press WatchOneVideoButton", "press GetMedkitButton");
+			Assert.Equal ("Dead man don't\nneed medkits!", Play.Find ("PauseInformationText").GetComponent<UnityEngine.UI.Text> ().text);
+			Assert.Equal (0, Pedestrian.MAIN_PEDESTRIAN.Life);
 		}
 	}
 }

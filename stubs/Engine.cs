@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal static List<GameObject> objects = new List<GameObject> ();
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour> ();
 		internal static List<Collider> colliders = new List<Collider> ();
-		internal static List<Object> destroyQueue = new List<Object> ();
 		internal static bool building, buildingPrefabs;
 		static Dictionary<int, Action> levels = new Dictionary<int, Action> ();
 		static int pendingLevel = -1;
@@ -41,7 +40,6 @@ namespace UnityEngine
 			objects.Clear ();
 			behaviours.Clear ();
 			colliders.Clear ();
-			destroyQueue.Clear ();
 			levels.Clear ();
 			Log.Clear ();
 			pendingLevel = -1;
@@ -255,16 +253,6 @@ namespace UnityEngine
 			Animator.StepAll ();
 			NavMeshAgent.StepAll ();
 			Each ("OnGUI");
-			foreach (Object o in destroyQueue.ToArray ()) {
-				if (o is GameObject)
-					DestroyNow ((GameObject)o);
-				else if (o is Component && !o.destroyed) {
-					Component c = (Component)o;
-					c.gameObject.components.Remove (c);
-					c.destroyed = true;
-				}
-			}
-			destroyQueue.Clear ();
 			if (pendingLevel >= 0)
 				SwapLevel ();
 			EndOfFrameHook ();
@@ -312,8 +300,6 @@ namespace UnityEngine
 				return ((AsyncOperation)waiting).isDone;
 			if (waiting is Coroutine)
 				return ((Coroutine)waiting).done;
-			if (waiting is WaitForSeconds)
-				return Time.time >= ((WaitForSeconds)waiting).until;
 			return true;
 		}
 
@@ -331,12 +317,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class WaitForSeconds
-	{
-		internal float until;
-		public WaitForSeconds (float s) { until = Time.time + s; }
-	}
-
 	public class AsyncOperation
 	{
 		public bool isDone;
@@ -349,8 +329,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledDeltaTime { get { return 0.02f; } }
-		public static float realtimeSinceStartup { get; private set; }
 		public static float timeSinceLevelLoad { get { return time - levelStart; } }
 		public static int frameCount { get; private set; }
 		static float levelStart;
@@ -361,7 +339,6 @@ namespace UnityEngine
 			fixedDeltaTime = 0.02f;
 			deltaTime = 0;
 			time = 0;
-			realtimeSinceStartup = 0;
 			frameCount = 0;
 			levelStart = 0;
 		}
@@ -370,7 +347,6 @@ namespace UnityEngine
 		{
 			deltaTime = 0.02f * timeScale;
 			time += deltaTime;
-			realtimeSinceStartup += 0.02f;
 			frameCount++;
 		}
 
@@ -382,7 +358,6 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; }
 		public static string persistentDataPath = System.IO.Path.GetTempPath ();
 		public static string dataPath = ".";
-		public static bool isPlaying { get { return true; } }
 
 		public static void LoadLevel (int index) { Engine.RequestLevel (index); }
 
@@ -424,7 +399,6 @@ namespace UnityEngine
 				Console.WriteLine (s);
 		}
 
-		public static void LogWarning (object message) { Log (message); }
 		public static void LogError (object message) { Log ("ERROR: " + message); }
 	}
 }

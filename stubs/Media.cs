@@ -18,7 +18,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
 		public float pitch = 1f;
 		public bool playOnAwake;
 		bool playing;
@@ -54,24 +53,19 @@ namespace UnityEngine
 		public void Stop () { playing = false; }
 	}
 
-	public class Texture : Object
-	{
-		public int width, height;
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
 		public byte[] bytes;
-		public Texture2D (int width, int height) { this.width = width; this.height = height; }
 	}
 
 	public class Material : Object
 	{
 		public Color color = Color.white;
-		public Texture mainTexture;
 		Dictionary<string, Color> colors = new Dictionary<string, Color> ();
 		public Material (string name) { this.name = name; }
-		public Material (Material m) { name = m.name; color = m.color; mainTexture = m.mainTexture; colors = new Dictionary<string, Color> (m.colors); }
+		public Material (Material m) { name = m.name; color = m.color; colors = new Dictionary<string, Color> (m.colors); }
 		public void SetColor (string property, Color c) { colors [property] = c; }
 		public Color GetColor (string property) { Color c; return colors.TryGetValue (property, out c) ? c : color; }
 	}
@@ -116,8 +110,6 @@ namespace UnityEngine
 	{
 		Vector3[] verts = new Vector3[0];
 		public Vector3[] vertices { get { return (Vector3[])verts.Clone (); } set { verts = (Vector3[])value.Clone (); } }
-		public void RecalculateNormals () { }
-		public void RecalculateBounds () { }
 	}
 
 	public class MeshFilter : Component
@@ -130,7 +122,6 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 
 		public static Camera main {
 			get {
@@ -154,7 +145,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+	public enum AnimatorCullingMode { AlwaysAnimate, CullCompletely = 2 }
 
 	public struct AnimatorStateInfo
 	{
@@ -206,8 +197,6 @@ namespace UnityEngine
 		public string name;
 		public float speed = 1f;
 		public float normalizedTime;
-		public float weight;
-		public bool enabled;
 	}
 
 	/// <summary>The legacy animation component: named states, one playing at a time.</summary>
@@ -222,8 +211,6 @@ namespace UnityEngine
 			get { return states.Find (s => s.name == name); }
 		}
 
-		public bool isPlaying { get { return current != null; } }
-		public bool IsPlaying (string name) { return current != null && current.name == name; }
 		public string CurrentState { get { return current == null ? "" : current.name; } }
 
 		public bool Play (string name)
@@ -231,11 +218,7 @@ namespace UnityEngine
 			AnimationState s = this [name];
 			if (s == null)
 				return false;
-			foreach (AnimationState o in states)
-				o.enabled = false;
 			current = s;
-			s.enabled = true;
-			s.weight = 1f;
 			s.normalizedTime = 0;
 			return true;
 		}
@@ -267,11 +250,6 @@ namespace UnityEngine
 		bool hasTarget;
 
 		public bool isOnNavMesh { get { return true; } }
-
-		public Vector3 destination {
-			get { return hasTarget ? target : transform.position; }
-			set { SetDestination (value); }
-		}
 
 		public bool SetDestination (Vector3 p)
 		{
@@ -309,8 +287,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
 	public class GUIStyleState
 	{
 		public Color textColor = Color.black;
@@ -318,7 +294,6 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public TextAnchor alignment;
 		public int fontSize;
 		public GUIStyleState normal = new GUIStyleState ();
 	}
@@ -345,7 +320,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A web request: a real HTTP GET, done when the constructor returns.</summary>
-	public class WWW : IDisposable
+	public class WWW
 	{
 		public string url;
 		public string error;
@@ -371,9 +346,7 @@ namespace UnityEngine
 		public string text { get { return System.Text.Encoding.UTF8.GetString (bytes); } }
 
 		public Texture2D texture {
-			get { return new Texture2D (8, 8) { name = url, bytes = bytes }; }
+			get { return new Texture2D { name = url, bytes = bytes }; }
 		}
-
-		public void Dispose () { }
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's object model: Object, GameObject, Component, Behaviour,
-// MonoBehaviour and Transform, with activation, component lookup, Instantiate and destruction.
+// MonoBehaviour and Transform, with activation, component lookup, Instantiate and DontDestroyOnLoad.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,16 +26,7 @@ namespace UnityEngine
 		public override int GetHashCode () { return base.GetHashCode (); }
 		public override string ToString () { return name; }
 
-		public static Object Instantiate (Object original) { return Cloner.Clone (original, null, null); }
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone (original, position, rotation); }
 		public static T Instantiate<T> (T original) where T : Object { return (T)Cloner.Clone (original, null, null); }
-		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Cloner.Clone (original, position, rotation); }
-
-		public static void Destroy (Object o)
-		{
-			if (o)
-				Engine.destroyQueue.Add (o);
-		}
 
 		public static void DontDestroyOnLoad (Object o)
 		{
@@ -62,12 +53,6 @@ namespace UnityEngine
 			found.ToArray ().CopyTo (result, 0);
 			return result;
 		}
-
-		public static T FindObjectOfType<T> () where T : Object
-		{
-			T[] all = FindObjectsOfType<T> ();
-			return all.Length > 0 ? all [0] : null;
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -78,7 +63,6 @@ namespace UnityEngine
 		internal bool isPrefab;
 		internal bool awoken;
 		public string tag = "Untagged";
-		public int layer;
 		Transform trans;
 
 		public GameObject () : this ("New Game Object") { }
@@ -122,8 +106,6 @@ namespace UnityEngine
 			if (value)
 				Engine.Awaken (this);
 		}
-
-		public bool CompareTag (string t) { return tag == t; }
 
 		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof(T)); }
 
@@ -179,21 +161,9 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return owner.transform; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public T GetComponent<T> () { return owner.GetComponent<T> (); }
-		public Component GetComponent (Type t) { return owner.GetComponent (t); }
 		public T GetComponentInChildren<T> () { return owner.GetComponentInChildren<T> (); }
 		public T[] GetComponentsInChildren<T> () { return owner.GetComponentsInChildren<T> (); }
-		public T GetComponentInParent<T> ()
-		{
-			for (Transform t = transform; t != null; t = t.parent) {
-				T c = t.gameObject.GetComponent<T> ();
-				if (c != null)
-					return c;
-			}
-			return default(T);
-		}
-		public bool CompareTag (string t) { return owner.tag == t; }
 	}
 
 	public class Behaviour : Component
@@ -215,8 +185,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void StopAllCoroutines () { coroutines.Clear (); }
-
 		public static void print (object message) { Debug.Log (message); }
 	}
 
@@ -231,7 +199,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler (value); } }
 
 		public Vector3 lossyScale {
 			get { return parentTransform == null ? localScl : Vector3.Scale (parentTransform.lossyScale, localScl); }
@@ -248,16 +215,14 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation (value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation (Vector3.right, value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation (Vector3.up, value) ; } }
 
 		public Transform parent {
 			get { return parentTransform; }
 			set { SetParent (value, true); }
 		}
-
-		public void SetParent (Transform p) { SetParent (p, true); }
 
 		public void SetParent (Transform p, bool worldPositionStays)
 		{
@@ -290,7 +255,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int i) { return children [i]; }
 		public IEnumerator GetEnumerator () { return children.ToArray ().GetEnumerator (); }
 
@@ -300,14 +264,6 @@ namespace UnityEngine
 				if (c.gameObject.name == n)
 					return c;
 			return null;
-		}
-
-		public bool IsChildOf (Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-				if (t == p)
-					return true;
-			return false;
 		}
 
 		public Vector3 TransformPoint (Vector3 p) { return position + rotation * Vector3.Scale (lossyScale, p); }
@@ -320,14 +276,8 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection (Vector3 d) { return Quaternion.Inverse (rotation) * d; }
-
-		public void Translate (Vector3 d) { Translate (d, Space.Self); }
-
-		public void Translate (Vector3 d, Space space) { position += space == Space.Self ? TransformDirection (d) : d; }
 
 		public void Rotate (Vector3 euler) { Rotate (euler, Space.Self); }
-		public void Rotate (float x, float y, float z) { Rotate (new Vector3 (x, y, z), Space.Self); }
 		public void Rotate (float x, float y, float z, Space space) { Rotate (new Vector3 (x, y, z), space); }
 
 		public void Rotate (Vector3 euler, Space space)
@@ -347,13 +297,6 @@ namespace UnityEngine
 				localRot = localRot * Quaternion.AngleAxis (angle, axis);
 			else
 				rotation = Quaternion.AngleAxis (angle, axis) * rotation;
-		}
-
-		public void RotateAround (Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis (angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 
 		public void LookAt (Transform target) { LookAt (target.position, Vector3.up); }
@@ -400,20 +343,12 @@ namespace UnityEngine
 		}
 	}
 
-	public class RectTransform : Transform
-	{
-		public Vector2 anchoredPosition;
-		public Vector2 sizeDelta = new Vector2 (100, 100);
-		public Rect rect { get { return new Rect (0, 0, sizeDelta.x, sizeDelta.y); } }
-	}
+	public class RectTransform : Transform { }
 
 	public enum Space { World, Self }
 
 	[AttributeUsage (AttributeTargets.Field)]
 	public class HideInInspector : Attribute { }
-
-	[AttributeUsage (AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
 
 	[AttributeUsage (AttributeTargets.Class)]
 	public class ExecuteInEditMode : Attribute { }
@@ -447,7 +382,6 @@ namespace UnityEngine
 			GameObject go = new GameObject (src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
 			go.active = src.active;
 			go.tag = src.tag;
-			go.layer = src.layer;
 			map [src] = go;
 			map [src.transform] = go.transform;
 			if (parent != null) {
@@ -455,10 +389,6 @@ namespace UnityEngine
 				go.transform.localPosition = src.transform.localPosition;
 				go.transform.localRotation = src.transform.localRotation;
 				go.transform.localScale = src.transform.localScale;
-			}
-			if (src.transform is RectTransform) {
-				((RectTransform)go.transform).anchoredPosition = ((RectTransform)src.transform).anchoredPosition;
-				((RectTransform)go.transform).sizeDelta = ((RectTransform)src.transform).sizeDelta;
 			}
 			go.awoken = true; // components are awoken once all are copied
 			foreach (Component c in src.components) {
@@ -486,7 +416,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (f.IsInitOnly || f.IsNotSerialized)
 						continue;
-					if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField> () == null)
+					if (!engineType && !f.IsPublic)
 						continue;
 					f.SetValue (to, Remap (f.GetValue (from), map));
 				}

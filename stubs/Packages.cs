@@ -181,19 +181,16 @@ namespace UnityEngine.Advertisements
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled }
-
 	/// <summary>The analytics service: each event is logged with its values.</summary>
 	public static class Analytics
 	{
-		public static AnalyticsResult CustomEvent (string name, IDictionary<string, object> data)
+		public static void CustomEvent (string name, IDictionary<string, object> data)
 		{
 			List<string> parts = new List<string> ();
 			if (data != null)
 				foreach (KeyValuePair<string, object> p in data)
 					parts.Add (p.Key + "=" + p.Value);
 			Debug.Log ("Analytics: " + name + " " + string.Join (", ", parts));
-			return AnalyticsResult.Ok;
 		}
 	}
 }

@@ -48,12 +48,8 @@ namespace UnityEngine
 		FreezeRotationX = 16,
 		FreezeRotationY = 32,
 		FreezeRotationZ = 64,
-		FreezePosition = 14,
-		FreezeRotation = 112,
-		FreezeAll = 126
+		FreezeRotation = 112
 	}
-
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
 	public class Rigidbody : Component
 	{
@@ -62,25 +58,14 @@ namespace UnityEngine
 		public bool isKinematic;
 		public bool useGravity = true;
 		public float mass = 1f;
-		public float drag;
-		public float angularDrag = 0.05f;
 		public RigidbodyConstraints constraints;
 
-		public void AddForce (Vector3 force) { AddForce (force, ForceMode.Force); }
-
-		public void AddForce (Vector3 force, ForceMode mode)
+		// A continuous force, applied at the centre (bodies don't turn here).
+		public void AddForceAtPosition (Vector3 force, Vector3 position)
 		{
-			if (isKinematic)
-				return;
-			switch (mode) {
-			case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-			case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-			case ForceMode.Impulse: velocity += force / mass; break;
-			default: velocity += force; break;
-			}
+			if (!isKinematic)
+				velocity += force / mass * Time.fixedDeltaTime;
 		}
-
-		public void AddForceAtPosition (Vector3 force, Vector3 position) { AddForce (force); }
 
 		internal bool Frozen (RigidbodyConstraints c) { return (constraints & c) != 0; }
 	}
@@ -88,10 +73,7 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider;
-		public Vector3 relativeVelocity;
-		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public struct RaycastHit
@@ -100,20 +82,12 @@ namespace UnityEngine
 		public Vector3 normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3 (0, -9.81f, 0);
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)> ();
-
-		public static bool Raycast (Vector3 origin, Vector3 direction)
-		{
-			RaycastHit h;
-			return Raycast (origin, direction, out h, float.PositiveInfinity);
-		}
 
 		public static bool Raycast (Vector3 origin, Vector3 direction, float maxDistance)
 		{
@@ -129,11 +103,6 @@ namespace UnityEngine
 		public static bool Raycast (Ray ray, out RaycastHit hit, float maxDistance)
 		{
 			return Raycast (ray.origin, ray.direction, out hit, maxDistance);
-		}
-
-		public static bool Raycast (Ray ray, out RaycastHit hit)
-		{
-			return Raycast (ray.origin, ray.direction, out hit, float.PositiveInfinity);
 		}
 
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
@@ -292,10 +261,8 @@ namespace UnityEngine
 					if (!dynamicA && !dynamicB)
 						continue;
 					string msg = first ? "OnCollisionEnter" : "OnCollisionStay";
-					Vector3 va = a.attachedRigidbody ? a.attachedRigidbody.velocity : Vector3.zero;
-					Vector3 vb = b.attachedRigidbody ? b.attachedRigidbody.velocity : Vector3.zero;
-					Tell (a, msg, new Collision { collider = b, relativeVelocity = vb - va });
-					Tell (b, msg, new Collision { collider = a, relativeVelocity = va - vb });
+					Tell (a, msg, new Collision { collider = b });
+					Tell (b, msg, new Collision { collider = a });
 				}
 			}
 			touching = now;

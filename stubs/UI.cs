@@ -16,7 +16,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> listeners = new List<UnityAction> ();
 		public void AddListener (UnityAction a) { listeners.Add (a); }
-		public void RemoveAllListeners () { listeners.Clear (); }
 		public void Invoke ()
 		{
 			foreach (UnityAction a in listeners.ToArray ())
@@ -33,11 +32,7 @@ namespace UnityEngine.UI
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
-	public class Image : Graphic
-	{
-		public Texture sprite;
-		public float fillAmount = 1f;
-	}
+	public class Image : Graphic { }
 
 	public class RawImage : Graphic
 	{
@@ -47,20 +42,15 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 
 	public class Button : Behaviour
 	{
-		public bool interactable = true;
 		public Events.UnityEvent onClick = new Events.UnityEvent ();
 	}
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public static class SceneManager
-	{
-		public static int sceneCount { get { return 1; } }
-	}
+	public static class SceneManager { }
 }

@@ -55,6 +55,5 @@ namespace Example
 			Build.Obj ("wheelCameraTransform", body.transform, new Vector3 (-0.8f, 0.2f, 0.5f));
 			Build.Obj ("inverseFrontalCameraTransform", body.transform, new Vector3 (0, 0.8f, 2.5f)).transform.localRotation = Quaternion.Euler (0, 180, 0);
 		}
-
 	}
 }

@@ -14,7 +14,6 @@ namespace Example
 			AudioSource music = Build.Sound (connector, "music");
 			music.playOnAwake = true;
 			music.loop = true;
-			music.Play ();
 			connector.AddComponent<SceneConnector> ();
 			GameObject canvas = Build.Canvas ("LoadingCanvas", connector.transform);
 			Build.Image ("LoadingBG", canvas.transform).gameObject.AddComponent<CartoonImage2D> ();
@@ -59,6 +58,5 @@ namespace Example
 			Build.Text ("HowToPlayText", page, "Walk with the joystick, enter vehicles, finish missions.");
 			Build.Image ("BackToMenu", page);
 		}
-
 	}
 }

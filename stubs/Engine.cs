@@ -137,6 +137,9 @@ namespace UnityEngine
 
 		internal static void Awaken (Component c)
 		{
+			AudioSource a = c as AudioSource;
+			if (a && a.playOnAwake)
+				a.Play ();
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b == null || b.awoken)
 				return;

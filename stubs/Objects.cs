@@ -309,26 +309,20 @@ namespace UnityEngine
 				rotation = Quaternion.LookRotation (d, worldUp);
 		}
 
-		internal T GetComponentInChildrenOrSelf<T> (bool onlyFirst, List<T> into)
+		// The components of type T on this object and all below it, depth first.
+		void Collect<T> (List<T> into)
 		{
 			foreach (Component c in gameObject.components)
-				if (c is T) {
+				if (c is T)
 					into.Add ((T)(object)c);
-					if (onlyFirst)
-						return (T)(object)c;
-				}
-			foreach (Transform ch in children) {
-				T r = ch.GetComponentInChildrenOrSelf (onlyFirst, into);
-				if (onlyFirst && r != null)
-					return r;
-			}
-			return default(T);
+			foreach (Transform ch in children)
+				ch.Collect (into);
 		}
 
 		public new T GetComponentInChildren<T> ()
 		{
 			List<T> l = new List<T> ();
-			GetComponentInChildrenOrSelf (false, l);
+			Collect (l);
 			foreach (T c in l)
 				if (((Component)(object)c).gameObject.activeInHierarchy)
 					return c;
@@ -338,7 +332,7 @@ namespace UnityEngine
 		public new T[] GetComponentsInChildren<T> ()
 		{
 			List<T> l = new List<T> ();
-			GetComponentInChildrenOrSelf (false, l);
+			Collect (l);
 			return l.ToArray ();
 		}
 	}

@@ -23,11 +23,18 @@ namespace Example
 		public static GameObject Box (string name, Transform parent, Vector3 localPosition, Vector3 size, bool trigger = false)
 		{
 			GameObject go = Obj (name, parent, localPosition);
+			Collider (go, size, trigger);
+			go.AddComponent<MeshRenderer> ().sharedMaterial = Blank (name);
+			return go;
+		}
+
+		/// <summary>A box collider of the given size on the object, a trigger when asked.</summary>
+		public static BoxCollider Collider (GameObject go, Vector3 size, bool trigger = false)
+		{
 			BoxCollider c = go.AddComponent<BoxCollider> ();
 			c.size = size;
 			c.isTrigger = trigger;
-			go.AddComponent<MeshRenderer> ().sharedMaterial = Blank (name);
-			return go;
+			return c;
 		}
 
 		/// <summary>A blank placeholder material.</summary>

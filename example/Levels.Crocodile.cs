@@ -12,8 +12,7 @@ namespace Example
 		{
 			// The root keeps its heading: MainBody turns and the root moves along MainBody's forward.
 			GameObject croc = Build.Obj ("Crocodile", null, new Vector3 (4, 0, 3));
-			BoxCollider box = croc.AddComponent<BoxCollider> ();
-			box.size = new Vector3 (1.2f, 0.8f, 1.2f);
+			BoxCollider box = Build.Collider (croc, new Vector3 (1.2f, 0.8f, 1.2f));
 			box.center = new Vector3 (0, 0.4f, 0);
 			Build.Body (croc).constraints = RigidbodyConstraints.FreezeRotation;
 			Build.Sound (croc, "CrocodileBreath").loop = true;
@@ -31,9 +30,7 @@ namespace Example
 			// The jaws: where an eaten pedestrian's copy is held, and the trigger that bites.
 			Build.Obj ("PlaceToEat", model.transform, new Vector3 (0, 0.5f, 1.8f));
 			GameObject killer = Build.Obj ("PedestrianKiller", body.transform, new Vector3 (0, 0.5f, 1.6f));
-			BoxCollider k = killer.AddComponent<BoxCollider> ();
-			k.size = new Vector3 (1.6f, 1, 1.6f);
-			k.isTrigger = true;
+			Build.Collider (killer, new Vector3 (1.6f, 1, 1.6f), true);
 			PedestrianKiller bite = killer.AddComponent<PedestrianKiller> ();
 			bite.speed = 5;
 			bite.damage = 1000;

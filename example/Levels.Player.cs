@@ -43,9 +43,8 @@ namespace Example
 		public static GameObject NewPedestrian (string name, bool ai, Pedestrian.cVisualType visual, Vector3 position)
 		{
 			GameObject go = Build.Obj (name, null, position);
-			BoxCollider box = go.AddComponent<BoxCollider> ();
+			BoxCollider box = Build.Collider (go, new Vector3 (0.6f, 1.8f, 0.6f));
 			box.center = new Vector3 (0, 0.9f, 0);
-			box.size = new Vector3 (0.6f, 1.8f, 0.6f);
 			Rigidbody body = Build.Body (go, ai);
 			body.constraints = RigidbodyConstraints.FreezeRotation;
 			go.AddComponent<NavMeshAgent> ();
@@ -117,9 +116,7 @@ namespace Example
 			});
 			wm.ManualWeaponPrefab = Engine.MakePrefab (() => {
 				GameObject h = Build.Obj ("ManualWeapon");
-				BoxCollider c = h.AddComponent<BoxCollider> ();
-				c.size = new Vector3 (0.5f, 0.5f, 0.5f);
-				c.isTrigger = true;
+				Build.Collider (h, new Vector3 (0.5f, 0.5f, 0.5f), true);
 				Build.Sound (h, "punch");
 				h.AddComponent<PedestrianKiller> ();
 				return h;

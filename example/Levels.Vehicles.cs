@@ -38,9 +38,7 @@ namespace Example
 			{
 				Build.Box ("PedestrianDetector", root.transform, Vector3.zero, size + new Vector3 (3, 1, 3), true).GetComponent<Renderer> ().enabled = false;
 				GameObject killer = Build.Obj ("PedestrianKiller", root.transform);
-				BoxCollider k = killer.AddComponent<BoxCollider> ();
-				k.size = size + new Vector3 (0.4f, 0, 0.4f);
-				k.isTrigger = true;
+				Build.Collider (killer, size + new Vector3 (0.4f, 0, 0.4f), true);
 				killer.AddComponent<PedestrianKiller> ();
 				Build.Sound (killer, "RunOver");
 				Build.Obj ("mainFocus", root.transform, new Vector3 (0, 0.5f, 0));
@@ -158,20 +156,14 @@ namespace Example
 				Build.Obj ("CarFloor", car.transform, new Vector3 (0, -size.y / 2, 0));
 				// The boxes are axis-aligned here, so the detectors are square to work whichever way the car heads.
 				GameObject obstacle = Build.Obj ("ObstacleDetector", car.transform, new Vector3 (0, 0, 4.5f));
-				BoxCollider o = obstacle.AddComponent<BoxCollider> ();
-				o.size = new Vector3 (5, 2, 5);
-				o.isTrigger = true;
+				Build.Collider (obstacle, new Vector3 (5, 2, 5), true);
 				obstacle.AddComponent<ObstacleDetector> ();
 				// It reaches past the ObstacleDetector, so a player who stopped a car can get in.
 				GameObject near = Build.Obj ("ImpostorDetectorForPedestrians", car.transform, new Vector3 (0, 0, 3));
-				BoxCollider n = near.AddComponent<BoxCollider> ();
-				n.size = new Vector3 (10, 2.5f, 10);
-				n.isTrigger = true;
+				Build.Collider (near, new Vector3 (10, 2.5f, 10), true);
 				near.AddComponent<ImpostorDetectorForPedestrians> ();
 				GameObject killer = Build.Obj ("PedestrianKiller", car.transform);
-				BoxCollider k = killer.AddComponent<BoxCollider> ();
-				k.size = size;
-				k.isTrigger = true;
+				Build.Collider (killer, size, true);
 				killer.AddComponent<PedestrianKiller> ();
 				for (int i = 0; i < 4; i++) {
 					GameObject wheel = Build.Obj ("Wheel_" + (i + 1), car.transform, new Vector3 (i % 2 == 0 ? -1 : 1, -0.3f, i < 2 ? 1.4f : -1.4f));

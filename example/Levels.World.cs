@@ -45,9 +45,7 @@ namespace Example
 			Build.Obj ("PedestrianSpawner_2", spawners.transform, new Vector3 (10, 0, -10)).AddComponent<PedestrianSpawner> ();
 			Build.Obj ("PedestrianSpawner_3", spawners.transform, new Vector3 (2, 0, 75)).AddComponent<PedestrianSpawner> ();
 			GameObject scarer = Build.Obj ("PedestrianScarer", null, new Vector3 (10, 0, -10));
-			BoxCollider scare = scarer.AddComponent<BoxCollider> ();
-			scare.isTrigger = true;
-			scare.size = new Vector3 (6, 3, 6);
+			BoxCollider scare = Build.Collider (scarer, new Vector3 (6, 3, 6), true);
 			scare.center = new Vector3 (0, 1.5f, 0);
 			scarer.AddComponent<PedestrianScarer> ();
 

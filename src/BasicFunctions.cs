@@ -33,29 +33,13 @@ namespace ZENVOVIK
 		// The nearest GenericVehicle on t or above it, or null.
 		public static GenericVehicle GetParentGenericVehicle (Transform t)
 		{
-			while (t != null) {
-				GenericVehicle vehicle = t.GetComponent<GenericVehicle> ();
-				if (vehicle != null) {
-					return vehicle;
-				}
-				t = t.parent;
-			}
-
-			return null;
+			return GetParentComponent<GenericVehicle> (t);
 		}
 
 		// The nearest GenericControllable on t or above it, or null.
 		public static GenericControllable GetParentGenericControllable (Transform t)
 		{
-			while (t != null) {
-				GenericControllable controllable = t.GetComponent<GenericControllable> ();
-				if (controllable != null) {
-					return controllable;
-				}
-				t = t.parent;
-			}
-
-			return null;
+			return GetParentComponent<GenericControllable> (t);
 		}
 
 		// The root object called name, made empty when the level has none.
@@ -107,6 +91,19 @@ namespace ZENVOVIK
 			foreach (Transform child in t) {
 				SetVelocityToAllChildsInRadiusOfScale (child, hitPosition, center, speed, radius);
 			}
+		}
+
+		private static T GetParentComponent<T> (Transform t) where T : Component
+		{
+			while (t != null) {
+				T component = t.GetComponent<T> ();
+				if (component != null) {
+					return component;
+				}
+				t = t.parent;
+			}
+
+			return null;
 		}
 
 		private static void SetChildsRigidBodyActive (Transform t, bool active)

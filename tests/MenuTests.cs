@@ -18,10 +18,7 @@ namespace Tests
 		[Fact]
 		public void J1_StartUpLoadsTheMenuAndKeepsTheConnector ()
 		{
-			ConfigSaver.CONFIG_SAVER = null;
-			Engine.Echo = false;
-			Engine.ThrowOnError = true;
-			Host.Start (new Options { Save = Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N")) });
+			Play.Start (0);
 			GameObject connector = GameObject.Find ("SceneConnector");
 			for (int i = 0; i < 3; i++)
 				Engine.Frame ();

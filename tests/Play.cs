@@ -12,20 +12,26 @@ namespace Tests
 {
 	public static class Play
 	{
-		/// <summary>A fresh run; with level 3 it presses PlayButton and waits until the game level is up.</summary>
+		/// <summary>A fresh run: level 0 just loaded, level 1 the menu, level 2 or 3 pressed to from the menu.</summary>
 		public static void Start (int level = 3, bool crocodile = false, string crosslink = null, string save = null)
 		{
 			ZENVOVIK.ConfigSaver.CONFIG_SAVER = null;
-			save = save ?? Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));
+			save = save ?? NewSaveFolder ();
 			Engine.Echo = false;
 			Engine.ThrowOnError = true;
 			Host.Start (new Options { Crocodile = crocodile, Crosslink = crosslink, Save = save });
-			Engine.Run (0.2f);
+			if (level > 0)
+				Engine.Run (0.2f);
 			if (level >= 2) {
 				Host.Press (level == 3 ? "PlayButton" : "HowToPlayButton");
 				Engine.Run (1f);
 			}
 			Assert.Equal (level, Application.loadedLevel);
+		}
+
+		public static string NewSaveFolder ()
+		{
+			return Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N")) + "/";
 		}
 
 		/// <summary>Runs the commands, one a line, and returns what they printed.</summary>

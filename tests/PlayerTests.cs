@@ -194,7 +194,7 @@ namespace Tests
 		[Fact]
 		public void J21_CashWeaponsPropertiesAndOutfitComeBackFromTheSaveFolder ()
 		{
-			string save = Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));
+			string save = Play.NewSaveFolder ();
 			Play.Start (save: save);
 			UnlockWeapon (1);
 			Play.Do ("press Store", "press StoreWatchOneVideoButton", "press CustomOutfitButton", "press PropertyButton_10", "press StoreUnlockButton", "press ChangeOutfitButton", "press StoreContinueButton", "quit");

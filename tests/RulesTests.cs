@@ -39,7 +39,7 @@ namespace Tests
 		[Fact]
 		public void SavedProgressComesBackAndAMissingOrEmptyFileStartsFromZero ()
 		{
-			string dir = Path.Combine (Path.GetTempPath (), "rules-" + System.Guid.NewGuid ().ToString ("N")) + "/";
+			string dir = Play.NewSaveFolder ();
 			Directory.CreateDirectory (dir);
 			Application.persistentDataPath = dir;
 			Engine.Echo = false;

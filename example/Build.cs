@@ -98,4 +98,10 @@ namespace Example
 			return go;
 		}
 	}
+
+	/// <summary>Marks a HUD object whose touch sends another virtual button than its own name.</summary>
+	public class Sends : MonoBehaviour
+	{
+		public string button;
+	}
 }

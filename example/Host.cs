@@ -46,9 +46,14 @@ namespace Example
 				Engine.Run (float.Parse (w [1], System.Globalization.CultureInfo.InvariantCulture));
 				break;
 			case "press":
-				Press (w [1]);
+				if (!Press (w [1]))
+					output.WriteLine ("hidden " + w [1]);
 				break;
 			case "hold":
+				if (!Touchable (w [1])) {
+					output.WriteLine ("hidden " + w [1]);
+					break;
+				}
 				CrossPlatformInputManager.SetButtonDown (w [1]);
 				Engine.Frame ();
 				break;
@@ -77,20 +82,38 @@ namespace Example
 			return !Engine.QuitRequested;
 		}
 
-		/// <summary>The button goes down this frame and up the next.</summary>
-		public static void Press (string name)
+		/// <summary>The button goes down this frame and up the next; false, and nothing pressed, when the player can't touch it.</summary>
+		public static bool Press (string name)
 		{
+			if (!Touchable (name))
+				return false;
 			CrossPlatformInputManager.SetButtonDown (name);
 			Engine.Frame ();
 			CrossPlatformInputManager.SetButtonUp (name);
 			Engine.Frame ();
+			return true;
+		}
+
+		/// <summary>Whether the player can touch the virtual button: a shown UI object sends it, or no UI object sends it at all.</summary>
+		public static bool Touchable (string name)
+		{
+			bool sent = false;
+			foreach (GameObject go in Engine.Objects) {
+				Sends other = go.GetComponent<Sends> ();
+				if (go.transform is RectTransform && (other ? other.button : go.name) == name) {
+					if (go.activeInHierarchy && Visible (go))
+						return true;
+					sent = true;
+				}
+			}
+			return !sent;
 		}
 
 		public static bool Click (string name)
 		{
 			GameObject go = GameObject.Find (name);
 			Button b = go ? go.GetComponent<Button> () : null;
-			if (!b)
+			if (!b || !Visible (go))
 				return false;
 			b.onClick.Invoke ();
 			Engine.Frame ();

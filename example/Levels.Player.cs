@@ -228,8 +228,8 @@ namespace Example
 			Build.Image ("Crosshair", c);
 			Build.Image ("EnterOrExitVehicle", c);
 			Build.Image ("Attack1Button", c);
-			Build.Image ("ShootButton", c);
-			Build.Image ("UseHandsButton", c);
+			Build.Image ("ShootButton", c).gameObject.AddComponent<Sends> ().button = "Attack1Button";
+			Build.Image ("UseHandsButton", c).gameObject.AddComponent<Sends> ().button = "UseHands";
 			Build.Image ("ChangeWeapon", c);
 			Build.Image ("BoostButton", c);
 			Build.Image ("LightSirenButton", c);

@@ -25,7 +25,7 @@ namespace UnityEngine
 		/// <summary>Everything logged through Debug.Log, and the sounds played, in order.</summary>
 		public static List<string> Log = new List<string> ();
 
-		/// <summary>Whether Debug.Log also writes to standard output.</summary>
+		/// <summary>Whether Debug.Log (the sounds too) also writes to standard output.</summary>
 		public static bool Echo = true;
 
 		/// <summary>Forgets every object, level and setting, for a fresh run.</summary>

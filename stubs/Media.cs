@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's sound, effects, rendering, animation, navigation, camera,
 // IMGUI and web components. Nothing is drawn or heard: each keeps the state the scripts set and
-// read, sounds are written to Engine.Log, animation states advance with game time.
+// read, sounds go out through Debug.Log, animation states advance with game time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,14 +31,14 @@ namespace UnityEngine
 		{
 			playing = true;
 			startedAt = Time.time;
-			Engine.Log.Add ("[sound] " + gameObject.name + ": " + (clip ? clip.name : "none"));
+			Debug.Log ("[sound] " + gameObject.name + ": " + (clip ? clip.name : "none"));
 		}
 
 		public void Stop () { playing = false; }
 
 		public void PlayOneShot (AudioClip c)
 		{
-			Engine.Log.Add ("[sound] " + gameObject.name + ": " + (c ? c.name : "none"));
+			Debug.Log ("[sound] " + gameObject.name + ": " + (c ? c.name : "none"));
 		}
 	}
 

@@ -15,7 +15,9 @@ namespace Tests
 		/// <summary>A fresh run: level 0 just loaded, level 1 the menu, level 2 or 3 pressed to from the menu.</summary>
 		public static void Start (int level = 3, bool crocodile = false, string crosslink = null, string save = null)
 		{
+			// The game's singletons outlive its levels; a fresh run starts without them.
 			ZENVOVIK.ConfigSaver.CONFIG_SAVER = null;
+			ZENVOVIK.AdsManager.ADS_MANAGER = null;
 			save = save ?? NewSaveFolder ();
 			Engine.Echo = false;
 			Engine.ThrowOnError = true;

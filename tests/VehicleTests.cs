@@ -59,12 +59,9 @@ namespace Tests
 		[Fact]
 		public void J10_EnteringTheCarOpensItsDoorSeatsThePlayerAndLeavingReversesIt ()
 		{
-			// Far from any vehicle the button is hidden and pressing it does nothing.
+			// Far from any vehicle the button is hidden.
 			Play.Start ();
 			Assert.False (Shows ("EnterOrExitVehicle"));
-			Play.Do ("press EnterOrExitVehicle", "wait 1");
-			Assert.Equal ("MainPedestrian", Main.name);
-			Assert.True (Obj ("MainPedestrian").activeSelf);
 			Play.Do (ToCar);
 			Assert.True (Shows ("EnterOrExitVehicle"));
 			Play.Do ("press EnterOrExitVehicle", "wait 0.1");

@@ -95,7 +95,7 @@ namespace Example
 		}
 
 		/// <summary>Whether the player can touch the virtual button: a shown UI object sends it, or no UI object sends it at all.</summary>
-		public static bool Touchable (string name)
+		static bool Touchable (string name)
 		{
 			bool sent = false;
 			foreach (GameObject go in Engine.Objects) {

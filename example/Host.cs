@@ -29,7 +29,7 @@ namespace Example
 			Engine.Reset ();
 			UnityEngine.Random.InitState (1);
 			Directory.CreateDirectory (options.Save);
-			Application.persistentDataPath = options.Save.EndsWith ("/") ? options.Save : options.Save + "/";
+			Application.persistentDataPath = options.Save.TrimEnd ('/');
 			Application.dataPath = Directory.GetCurrentDirectory ();
 			Levels.Register ();
 			Engine.LoadLevelNow (0);

@@ -105,7 +105,7 @@ namespace ZENVOVIK
 			string folder = Application.dataPath + "/GarteVia/" + baseName + "/Config/";
 			string filePath = folder + configFileName;
 
-			filePath = Application.persistentDataPath + configFileName;
+			filePath = Application.persistentDataPath + "/" + configFileName;
 
 			CreateFileIfNotExists (filePath);
 

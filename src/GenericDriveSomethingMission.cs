@@ -31,7 +31,7 @@ public class GenericDriveSomethingMission:GenericMission
 	
 	public override void Reset()
 	{
-	counterBeforeRealFinish=0f;
+	counterBeforeRealFinish=4f;
 	counterDriving=0f;
 	ownState=cOwnState.driving;
 	}
@@ -91,7 +91,7 @@ public class GenericDriveSomethingMission:GenericMission
 	{
 	InputManager.INPUT_MANAGER.ShowMissionInformationText("This is not an helicopter...",1f);
 	}
-	counterDriving+=Time.deltaTime;
+	counterDriving=0f;
 	}
 	}
 	else

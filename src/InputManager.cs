@@ -502,9 +502,9 @@ public class InputManager : MonoBehaviour
 				if (Advertisement.IsReady("rewardedVideoZone")) 
 				{
 					Advertisement.Show("rewardedVideoZone");
+					ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash += 2000;
+					ConfigSaver.CONFIG_SAVER.SaveConfig();
 				}
-				ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash += 2000;
-				ConfigSaver.CONFIG_SAVER.SaveConfig();
 			}
 			else
 			if(CrossPlatformInputManager.GetButtonDown("StoreWatchTwoVideosButton"))
@@ -514,9 +514,9 @@ public class InputManager : MonoBehaviour
 				if (Advertisement.IsReady("rewardedVideoZone")) 
 				{
 					Advertisement.Show("rewardedVideoZone");
+					ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash += 2500;
+					ConfigSaver.CONFIG_SAVER.SaveConfig();
 				}
-				ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash += 2500;
-				ConfigSaver.CONFIG_SAVER.SaveConfig();
 			}
 			
 			if(OutfitManager.OUTFIT_MANAGER)
@@ -672,9 +672,9 @@ public class InputManager : MonoBehaviour
 				if (Advertisement.IsReady("rewardedVideoZone")) 
 				{
 					Advertisement.Show("rewardedVideoZone");
+					ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash += 2000;
+					ConfigSaver.CONFIG_SAVER.SaveConfig();
 				}
-				ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash += 2000;
-				ConfigSaver.CONFIG_SAVER.SaveConfig();
 			}
 			else
 			if(CrossPlatformInputManager.GetButtonDown("WatchTwoVideosButton"))
@@ -682,9 +682,9 @@ public class InputManager : MonoBehaviour
 				if (Advertisement.IsReady("rewardedVideoZone")) 
 				{
 					Advertisement.Show("rewardedVideoZone");
+					ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash += 2500;
+					ConfigSaver.CONFIG_SAVER.SaveConfig();
 				}
-				ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash += 2500;
-				ConfigSaver.CONFIG_SAVER.SaveConfig();
 			}
 			
 			if(CrossPlatformInputManager.GetButtonDown("ContinueButton"))

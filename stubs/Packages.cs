@@ -169,11 +169,14 @@ public static class OneSignal
 
 namespace UnityEngine.Advertisements
 {
-	/// <summary>The ad service: there is no ad network here, so no ad is ever ready.</summary>
+	/// <summary>The ad service: there is no ad network here, so no ad is ready but where a test says so.</summary>
 	public static class Advertisement
 	{
-		public static bool IsReady () { return false; }
-		public static bool IsReady (string zone) { return false; }
+		/// <summary>False: no ad is ready. Only a test sets it, as an ad that plays to its end.</summary>
+		public static bool Ready;
+
+		public static bool IsReady () { return Ready; }
+		public static bool IsReady (string zone) { return Ready; }
 		public static void Show () { Debug.Log ("Advertisement.Show"); }
 		public static void Show (string zone) { Debug.Log ("Advertisement.Show " + zone); }
 	}

@@ -18,6 +18,7 @@ namespace Tests
 			// The game's singletons outlive its levels; a fresh run starts without them.
 			ZENVOVIK.ConfigSaver.CONFIG_SAVER = null;
 			ZENVOVIK.AdsManager.ADS_MANAGER = null;
+			UnityEngine.Advertisements.Advertisement.Ready = false;
 			save = save ?? NewSaveFolder ();
 			Engine.Echo = false;
 			Engine.ThrowOnError = true;
@@ -33,7 +34,7 @@ namespace Tests
 
 		public static string NewSaveFolder ()
 		{
-			return Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N")) + "/";
+			return Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));
 		}
 
 		/// <summary>Runs the commands, one a line, and returns what they printed.</summary>

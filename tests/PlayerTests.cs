@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 using ZENVOVIK;
@@ -36,6 +37,7 @@ namespace Tests
 		// Pause, watch a video for 2000$, unlock the selected weapon, continue.
 		static void UnlockWeapon (int button)
 		{
+			Advertisement.Ready = true;
 			Play.Do ("press Pause", "press WeaponButton_" + button, "press WatchOneVideoButton", "press UnlockButton", "press ContinueButton");
 		}
 
@@ -148,6 +150,10 @@ namespace Tests
 			Assert.Equal (0, Saved.listOfUnlockedWeapons [1]);
 			Play.Do ("press GetMedkitButton");
 			Assert.Equal ("You don't need\nmedkits!", Text ("PauseInformationText"));
+			// With no ad ready, watching earns nothing.
+			Play.Do ("press WatchOneVideoButton", "press WatchTwoVideosButton");
+			Assert.Equal (0, Saved.actualTotalCash);
+			Advertisement.Ready = true;
 			Play.Do ("press WatchOneVideoButton", "press WatchTwoVideosButton", "press UnlockButton");
 			Assert.Equal (1, Saved.listOfUnlockedWeapons [1]);
 			Assert.Equal (3000, Saved.actualTotalCash);
@@ -174,6 +180,9 @@ namespace Tests
 			Assert.Equal ("5000$", Text ("SeletecStorePrice"));
 			Play.Do ("press StoreUnlockButton");
 			Assert.Equal ("You don't have\nenough money!", Text ("StoreInformationText"));
+			Play.Do ("press StoreWatchOneVideoButton", "press StoreWatchTwoVideosButton");
+			Assert.Equal (0, Saved.actualTotalCash);
+			Advertisement.Ready = true;
 			Play.Do ("press StoreWatchTwoVideosButton", "press StoreWatchTwoVideosButton", "press StoreUnlockButton");
 			Assert.Equal (1, Saved.listOfUnlockedProperties [1]);
 			Assert.False (Obj ("PropertyButton_2").transform.Find ("Locked").gameObject.activeSelf);

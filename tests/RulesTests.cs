@@ -50,6 +50,8 @@ namespace Tests
 			saver.parameters.listOfDoneMissions [2] = 1;
 			saver.parameters.selectedOufit = 2;
 			saver.SaveConfig ();
+			// The file lies inside the folder that the engine names (without a closing separator).
+			Assert.True (File.Exists (Path.Combine (dir, "ZENVOVIK_Config_1.txt")));
 			ConfigSaver again = new ConfigSaver ();
 			Assert.Equal (1234, again.parameters.actualTotalCash);
 			Assert.Equal (1, again.parameters.listOfUnlockedWeapons [1]);
@@ -70,6 +72,7 @@ namespace Tests
 			Assert.Null (Play.Find ("StoreUnlockButton"));
 			Play.Do ("press StoreContinueButton", "wait 0.1");
 			Pedestrian.MAIN_PEDESTRIAN.Hit (Vector3.zero, 2, 1000, false, false, false, "test");
+			UnityEngine.Advertisements.Advertisement.Ready = true;
 			Play.Do ("wait 1", "press Pause", "press WatchOneVideoButton", "press GetMedkitButton");
 			Assert.Equal ("Dead man don't\nneed medkits!", Play.Find ("PauseInformationText").GetComponent<UnityEngine.UI.Text> ().text);
 			Assert.Equal (0, Pedestrian.MAIN_PEDESTRIAN.Life);

@@ -3,6 +3,7 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 using Example;
@@ -31,12 +32,14 @@ namespace Tests
 			Play.Do ("wait 0.1");
 		}
 
-		// The first mission: strafe right into it, take the contract, watch two videos in the pause menu.
+		// The first mission: strafe right into it, take the contract, earn 2500$ as cash pickups pay it.
 		static void FinishGetCashMission ()
 		{
 			Play.Do ("axis Joystick_Horizontal 1", "wait 2.5", "axis Joystick_Horizontal 0");
 			Assert.True (SceneConnector.SPECIAL_PAUSE);
-			Play.Do ("press RemoveMissionTextButton", "wait 0.5", "press Pause", "press WatchTwoVideosButton", "press ContinueButton", "wait 0.1");
+			Play.Do ("press RemoveMissionTextButton", "wait 0.5");
+			MainManager.MAIN_MANAGER.AddNewCash (2500);
+			Play.Do ("wait 0.1");
 		}
 
 		// Runs forward at the pedestrian and punches it whenever it is in reach, until it dies.
@@ -75,12 +78,14 @@ namespace Tests
 			Assert.Equal (1f, Time.timeScale);
 			Assert.True (Play.Logged ("[sound] MissionStarted"));
 			Assert.Equal ("2500$ left!", Text ("MissionInformation"));
+			// An ad plays to its end for 2500$.
+			Advertisement.Ready = true;
 			Play.Do ("press Pause", "press WatchTwoVideosButton", "press ContinueButton", "wait 0.1");
 			Assert.Equal ("MISSION COMPLETED!", Text ("MissionInformation"));
 			Assert.Equal ("YOU EARNED 1000$", Text ("GenericInformation"));
 			Assert.True (Play.Logged ("[sound] MissionCompleted"));
 			Assert.Equal (3500, ConfigSaver.CONFIG_SAVER.parameters.actualTotalCash);
-			string[] saved = File.ReadAllLines (Application.persistentDataPath + "ZENVOVIK_Config_1.txt");
+			string[] saved = File.ReadAllLines (Path.Combine (Application.persistentDataPath, "ZENVOVIK_Config_1.txt"));
 			Assert.Equal ("3500", saved [0]);
 			Assert.Equal ("1", saved [82]);
 			Assert.False (Shown ("MissionGetCash"));
@@ -126,6 +131,21 @@ namespace Tests
 			Assert.Equal ("MISSION COMPLETED!", Text ("MissionInformation"));
 			Assert.Equal (1, ConfigSaver.CONFIG_SAVER.parameters.listOfDoneMissions [2]);
 			Assert.True (Shown ("MissionAssassin"));
+		}
+
+		[Fact]
+		public void J17_DriveMissionDoesNotCountAnotherVehicle ()
+		{
+			StartAtMission (2);
+			// The motorcycle stands where the car was.
+			Any ("Car").transform.position = new Vector3 (-6, 0.7f, 4);
+			Any ("Motorcycle").transform.position = new Vector3 (2, 0.6f, 8);
+			DriveIntoMission ();
+			Assert.Equal ("Motorcycle", MainManager.MAIN_MANAGER.mainCharacter.name);
+			Play.Do ("press RemoveMissionTextButton", "wait 15");
+			Assert.Equal ("This is not a car...", Text ("MissionInformation"));
+			Assert.True (MissionManager.MISSION_MANAGER.GetActualMissionWorking ());
+			Assert.Equal (0, ConfigSaver.CONFIG_SAVER.parameters.listOfDoneMissions [2]);
 		}
 
 		[Fact]
@@ -211,7 +231,7 @@ namespace Tests
 			Assert.Contains (cash, new[] { 100, 200, 300, 500 });
 			Assert.Equal ("YOU EARNED " + cash + "$", Text ("GenericInformation"));
 			Assert.True (Play.Logged ("[sound] GetMoneySound"));
-			Assert.Equal (cash.ToString (), File.ReadAllLines (Application.persistentDataPath + "ZENVOVIK_Config_1.txt") [0]);
+			Assert.Equal (cash.ToString (), File.ReadAllLines (Path.Combine (Application.persistentDataPath, "ZENVOVIK_Config_1.txt")) [0]);
 			// A giver is dropped 40 away: it hides.
 			PedestrianManager.PEDESTRIAN_MANAGER.FreeNewCashGiver (Pedestrian.MAIN_PEDESTRIAN.transform.position + new Vector3 (0, 2, 41));
 			Play.Do ("wait 0.1");

@@ -409,7 +409,7 @@ namespace ZENVOVIK
                         // The bank is applied only to the visual MainBody, not to the rigidbody's
                         // transform.
                         MainBody.localRotation = Quaternion.identity;
-                        MainBody.Rotate(new Vector3(0,0,-glideRotation), Space.World);
+                        MainBody.Rotate(new Vector3(0,0,-glideRotation), Space.Self);
 
                         // The cycle runs grounded → goToFly on leaving the ground → flying on the
                         // next step → landing on touching down → grounded on the next step.

@@ -283,10 +283,10 @@ namespace ZENVOVIK
 						
 						if (this.target) {
 							float tr = this.target.eulerAngles.y;
-							float he = this.target.position.y + this.height;
+							float he = this.target.position.y + this.height + this.positionOffset.y;
 							
 							float tramp = this.transform.eulerAngles.y ;
-							float heamp = this.transform.position.y + this.positionOffset.y;
+							float heamp = this.transform.position.y;
 							
 							// Each step closes a fraction of the gap of rotationDamping *
 							// deltaTime. With a damping of 4 and a step of 0.02 s, that is 8

@@ -182,6 +182,8 @@ namespace Tests
 			Play.Do ("hold AirLeft", "wait 0.5");
 			Assert.True (plane.rotation.eulerAngles.y > 300);
 			Assert.True (Child ("Plane", "MainBody").localRotation.eulerAngles.z > 20);
+			// It banks about its own forward axis, without pitching.
+			Assert.True (Vector3.Angle (Child ("Plane", "MainBody").forward, plane.forward) < 0.5f);
 			Play.Do ("release AirLeft", "release AirUp", "wait 6");
 			Assert.True (plane.position.y < 1.05f);
 			Assert.True (Shows ("EnterOrExitVehicle"));
@@ -198,8 +200,11 @@ namespace Tests
 			Play.Do ("wait 0.1");
 			Assert.Equal (Quaternion.identity, rotor.localRotation);
 			Play.Do (ToHelicopter);
-			Play.Do ("press EnterOrExitVehicle", "wait 0.1");
+			Play.Do ("press EnterOrExitVehicle", "wait 1");
 			Assert.Equal ("Helicopter", Main.name);
+			// The camera settles its height plus the helicopter's offset of 0.18 above the target.
+			RaceCamera cam = RaceCamera.RACE_CAMERA;
+			Assert.Equal (1.68f, cam.transform.position.y - cam.target.position.y, 2);
 			Play.Do ("hold AirUp", "wait 0.5");
 			Assert.True (heli.position.y > 2);
 			Assert.NotEqual (Quaternion.identity, rotor.localRotation);

@@ -328,7 +328,7 @@ namespace ZENVOVIK
 				}
 			}
 		
-			BloodSplashBig.gameObject.SetActive (eatingCounter >= 0);
+			BloodSplashBig.gameObject.SetActive (eatingCounter > 0);
 			
 			// Sounds
 			if (actualAudio) {

@@ -34,7 +34,8 @@ namespace ZENVOVIK
 		void OnDestroy()
 
 		{
-			_INDEX = 0;
+			if (specialIndex == _INDEX)
+				_INDEX --;
 		}
 
 		public bool IndicatorForcedToDisable

@@ -135,6 +135,10 @@ public class WeaponManager:MonoBehaviour
 	    for(int i=0;i<shootLightList.Count;i++)
 	    {
 	    shootLightList[i].gameObject.SetActive(shootLightCounterList[i]>0);
+	    if(shootLightCounterList[i]<=0)
+	    {
+	    shootLightList[i].transform.parent=null;
+	    }
 	    shootLightCounterList[i]-=Time.deltaTime;
 	    }
 	    }

@@ -169,7 +169,7 @@ public static class OneSignal
 
 namespace UnityEngine.Advertisements
 {
-	/// <summary>The ad service: there is no ad network here, so no ad is ready but where a test says so.</summary>
+	/// <summary>The ad service: there is no ad network here, so no ad is ready unless a test sets Ready.</summary>
 	public static class Advertisement
 	{
 		/// <summary>False: no ad is ready. Only a test sets it, as an ad that plays to its end.</summary>

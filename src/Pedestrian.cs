@@ -310,12 +310,12 @@ namespace ZENVOVIK {
 				
 				if(Weapons)
 				{
-					GameObject tmp = Instantiate(WeaponManager.WEAPON_MANAGER.weaponsPrefab);
-					tmp.transform.parent = Weapons;
-					tmp.transform.localScale = Vector3.one;
-					tmp.transform.localPosition = Vector3.zero;
-					tmp.transform.localRotation = Quaternion.identity;
-					tmp.name = "WeaponsContainer";
+					GameObject weaponsContainer = Instantiate(WeaponManager.WEAPON_MANAGER.weaponsPrefab);
+					weaponsContainer.transform.parent = Weapons;
+					weaponsContainer.transform.localScale = Vector3.one;
+					weaponsContainer.transform.localPosition = Vector3.zero;
+					weaponsContainer.transform.localRotation = Quaternion.identity;
+					weaponsContainer.name = "WeaponsContainer";
 					
 					AICanShoot = true;
 				}
@@ -387,14 +387,14 @@ namespace ZENVOVIK {
 				ManualWeaponMain = BasicFunctions.GetTransformInChildsByName(transform, "ManualWeapon");
 				if(!ManualWeaponMain)
 				{
-					Transform lF = BasicFunctions.GetTransformInChildsByName(transform, "LeftHand");
+					Transform leftHand = BasicFunctions.GetTransformInChildsByName(transform, "LeftHand");
 					
-					if(lF != null)
+					if(leftHand != null)
 					{
 						GameObject tmpWeap = Instantiate(WeaponManager.WEAPON_MANAGER.ManualWeaponPrefab);
 						tmpWeap.name = "ManualWeapon";
 						
-						tmpWeap.transform.parent = lF.transform;
+						tmpWeap.transform.parent = leftHand.transform;
 						tmpWeap.transform.localPosition = Vector3.zero;
 						tmpWeap.transform.localRotation = Quaternion.identity;
 						
@@ -409,14 +409,14 @@ namespace ZENVOVIK {
 				ManualWeaponSecondary = BasicFunctions.GetTransformInChildsByName(transform, "ManualWeaponSecondary");
 				if(!ManualWeaponSecondary)
 				{
-					Transform rF = BasicFunctions.GetTransformInChildsByName(transform, "RightHand");
+					Transform rightHand = BasicFunctions.GetTransformInChildsByName(transform, "RightHand");
 					
-					if(rF != null)
+					if(rightHand != null)
 					{
 						GameObject tmpWeap = Instantiate(WeaponManager.WEAPON_MANAGER.ManualWeaponPrefab);
 						tmpWeap.name = "ManualWeaponSecondary";
 						
-						tmpWeap.transform.parent = rF.transform;
+						tmpWeap.transform.parent = rightHand.transform;
 						tmpWeap.transform.localPosition = Vector3.zero;
 						tmpWeap.transform.localRotation = Quaternion.identity;
 						
@@ -623,18 +623,18 @@ namespace ZENVOVIK {
 						// Indentificamos que podemos atacar
 						AICanAttack = true;
 						
-						float acer = 5;
-						float bcer = 2;
+						float runDistance = 5;
+						float walkDistance = 2;
 						
 						if(AICanShoot == false)
 						{
-							acer = 3;
-							bcer = 0;
+							runDistance = 3;
+							walkDistance = 0;
 						}
 						
 						if(!attacking)
 						{
-							if(distanceToMainCharacter > acer)
+							if(distanceToMainCharacter > runDistance)
 							{
 								pedState = cPedState.running;
 								
@@ -642,7 +642,7 @@ namespace ZENVOVIK {
 								mainAgent.SetDestination(targetPosition);
 								actualAgentSpeed = 4;
 							}
-							else if(distanceToMainCharacter > bcer)
+							else if(distanceToMainCharacter > walkDistance)
 							{
 								pedState = cPedState.walkingForward;
 								
@@ -663,28 +663,28 @@ namespace ZENVOVIK {
 					}
 					break;
 				case cAIState.peace:
-					bool tmpCheckTState = true;
+					bool destinationReached = true;
 					if(pedState == cPedState.idle)
-						tmpCheckTState = false;
+						destinationReached = false;
 					if(mainAgent.remainingDistance > mainAgent.stoppingDistance + 0.2f)
-						tmpCheckTState = false;
+						destinationReached = false;
 					
 					// Just trying to scape
 					if(triyingToScape)
 					{
 						pedState = cPedState.runningFromUs;
 						
-						Vector3 crossDirection = (MainManager.MAIN_MANAGER.mainCharacter.transform.position - transform.position);
-						crossDirection.y = 0;
-						crossDirection.Normalize();
+						Vector3 directionToMainCharacter = (MainManager.MAIN_MANAGER.mainCharacter.transform.position - transform.position);
+						directionToMainCharacter.y = 0;
+						directionToMainCharacter.Normalize();
 						
-						targetPosition = transform.position - 4 * crossDirection;
+						targetPosition = transform.position - 4 * directionToMainCharacter;
 						mainAgent.SetDestination(targetPosition);
 						actualAgentSpeed = 4;
 					}
 					else
 					{
-						if(counterInStates <= 0 || tmpCheckTState)
+						if(counterInStates <= 0 || destinationReached)
 						{
 							counterInStates = UnityEngine.Random.Range(2,9);
 							
@@ -925,24 +925,24 @@ namespace ZENVOVIK {
 				}
 				else if(actionChangeWeapon)
 				{
-					bool tmp1 = true;
-					bool tmpSee = false;
-					while(tmp1)
+					bool searching = true;
+					bool foundUnlockedWeapon = false;
+					while(searching)
 					{
 						actualWeaponIndex++;
 
 						if(actualWeaponIndex >= weaponList.Count)
 						{
-							tmp1 = false;
+							searching = false;
 							actualWeaponIndex = 0;
 						}
 						else if(ConfigSaver.CONFIG_SAVER.parameters.listOfUnlockedWeapons[actualWeaponIndex] == 1)
 						{
-							tmp1 = false;
-							tmpSee = true;
+							searching = false;
+							foundUnlockedWeapon = true;
 						}
 					}
-					if(tmpSee)
+					if(foundUnlockedWeapon)
 					{
 						actualAnimationName = "EquipRifle";
 						weaponState = cWeaponState.arming;
@@ -1070,21 +1070,21 @@ namespace ZENVOVIK {
 					mainFocusShooting.transform.rotation,
 					timePassed);
 				
-				float tmp1 = CrossPlatformInputManager.GetAxis("MoveTouchpad_Y");
+				float touchpadY = CrossPlatformInputManager.GetAxis("MoveTouchpad_Y");
 				
-				focusOffset.y += 0.01f * tmp1;
-				spine2Rotation.z += 1 * tmp1;
+				focusOffset.y += 0.01f * touchpadY;
+				spine2Rotation.z += 1 * touchpadY;
 
-				float cerTmp = 30;
+				float maxSpine2Rotation = 30;
 				if(MainDefines.FPS_CAMERA)
 				{
-					cerTmp = 15;
+					maxSpine2Rotation = 15;
 				}
 
-				if(spine2Rotation.z > cerTmp || spine2Rotation.z < -cerTmp)
+				if(spine2Rotation.z > maxSpine2Rotation || spine2Rotation.z < -maxSpine2Rotation)
 				{
-					focusOffset.y -= 0.01f * tmp1;
-					spine2Rotation.z -= 1 * tmp1;
+					focusOffset.y -= 0.01f * touchpadY;
+					spine2Rotation.z -= 1 * touchpadY;
 				}
 				
 				cameraLookAtExtraOffset.y = 0.01f * spine2Rotation.z;
@@ -1271,7 +1271,7 @@ namespace ZENVOVIK {
 					
 					if(JetPack != null)
 					{
-						bool tmpBack = false;
+						bool airborne = false;
 						if(JetPackEnabled && !Swimming)
 						{
 							if(actionForward && weaponState != cWeaponState.armed)
@@ -1313,7 +1313,7 @@ namespace ZENVOVIK {
 								}
 							}
 							
-							tmpBack = true;
+							airborne = true;
 						}
 						else
 						{
@@ -1331,15 +1331,14 @@ namespace ZENVOVIK {
 						}
 						
 						// Miramos si estamos tocando suelo
-						RaycastHit tmp;
-						tmp = new RaycastHit();
-						if(Physics.Raycast(JetPack.transform.position, -Vector3.up, out tmp))
+						RaycastHit groundHit;
+						if(Physics.Raycast(JetPack.transform.position, -Vector3.up, out groundHit))
 						{
-							if(tmp.distance > 4)
-								tmpBack = true;
+							if(groundHit.distance > 4)
+								airborne = true;
 						}
 						
-						if(tmpBack)
+						if(airborne)
 						{
 							if(weaponState == cWeaponState.armed)
 							actualAnimationName = "Rifle_Idle";
@@ -1471,8 +1470,6 @@ namespace ZENVOVIK {
 				
 				if( MainDefines.FPS_CAMERA && !weAreAI )
 				{
-					AnimatorStateInfo tmpInfo = mainAnimator.GetCurrentAnimatorStateInfo(0);
-
 					mainAnimator.speed = 0.1f;
 
 					if(Swimming)
@@ -1513,10 +1510,10 @@ namespace ZENVOVIK {
 				}
 				else
 				{
-					bool tmpBaseController = MainManager.MAIN_MANAGER.mainCharacter.gameObject == gameObject;
-					bool tmpComBase = !weAreAI && alive && !EnableSpecialCamera;
+					bool isMainCharacter = MainManager.MAIN_MANAGER.mainCharacter.gameObject == gameObject;
+					bool mouseLookAllowed = !weAreAI && alive && !EnableSpecialCamera;
 					
-					smoothMouseLook.enabled = tmpBaseController && tmpComBase;
+					smoothMouseLook.enabled = isMainCharacter && mouseLookAllowed;
 				}
 				
 				// Vamos con lo del MainFocus

@@ -191,15 +191,15 @@ namespace ZENVOVIK
 
                     if (isPlayer)
                     {
-                        // velocity_reduction is both the top forward speed (90 for a plane, 30 for
-                        // a helicopter) and the divisor for a plane's lift. rotation_velocity is
+                        // maxForwardVelocity is both the top forward speed (90 for a plane, 30 for
+                        // a helicopter) and the divisor for a plane's lift. backDeceleration is
                         // the rate at which the back button slows the vehicle.
-                        float velocity_reduction = 90;
-                        float rotation_velocity = 6;
+                        float maxForwardVelocity = 90;
+                        float backDeceleration = 6;
 
                         if (this.controllableType == cControllableType.helicopter)
                         {
-                            velocity_reduction = 30;
+                            maxForwardVelocity = 30;
                         }
 
                         action_moveForward = CrossPlatformInputManager.GetButton("AirUp");
@@ -222,8 +222,7 @@ namespace ZENVOVIK
                             {
                                 if (forwardVelocity > 10)
                                 {
-                                    float dy = forwardVelocity / velocity_reduction;
-                                    upwardVelocity = 4 * dy;
+                                    upwardVelocity = 4 * (forwardVelocity / maxForwardVelocity);
 
                                 }
                             }
@@ -262,10 +261,10 @@ namespace ZENVOVIK
                                     forwardVelocity = 0;
                                 }
                                 else
-                                    forwardVelocity -= rotation_velocity * Time.deltaTime;
+                                    forwardVelocity -= backDeceleration * Time.deltaTime;
                             }
                             else
-                                forwardVelocity -= rotation_velocity * Time.deltaTime;
+                                forwardVelocity -= backDeceleration * Time.deltaTime;
                         }
                         else
                         {
@@ -354,18 +353,18 @@ namespace ZENVOVIK
                         // ±25 degrees.
                         if (isGrounded)
                         {
-                            if (forwardVelocity > velocity_reduction)
+                            if (forwardVelocity > maxForwardVelocity)
                             {
-                                forwardVelocity = velocity_reduction;
+                                forwardVelocity = maxForwardVelocity;
                             }
 
                             glideRotation = 0;
                         }
                         else
                         {
-                            if (forwardVelocity > velocity_reduction)
+                            if (forwardVelocity > maxForwardVelocity)
                             {
-                                forwardVelocity = velocity_reduction;
+                                forwardVelocity = maxForwardVelocity;
                             }
 
                             if (forwardVelocity < 0)
@@ -396,11 +395,9 @@ namespace ZENVOVIK
                             lateralRotation = 360;
                         }
 
-                        Vector3 globalVelocity = rigidBody.velocity;
                         // The velocity is rebuilt entirely from the two speeds each step, so
                         // velocity left over from physics does not carry into the next step.
-                        globalVelocity = forwardVelocity * transform.forward + upwardVelocity * Vector3.up;
-                        rigidBody.velocity = globalVelocity;
+                        rigidBody.velocity = forwardVelocity * transform.forward + upwardVelocity * Vector3.up;
                         // The root rotation is rebuilt from yaw alone, so any pitch or roll that
                         // physics adds to the root is discarded.
                         this.transform.localRotation = Quaternion.identity;

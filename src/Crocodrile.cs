@@ -52,20 +52,20 @@ namespace ZENVOVIK
 			if (PedestrianManager.PEDESTRIAN_MANAGER && eatablePedestrianList.Count <= 0) {
 				for(int i=0; i<PedestrianManager.PEDESTRIAN_MANAGER.pedestrianPrefabList.Count; i++)
 				{
-					GameObject g = Instantiate (PedestrianManager.PEDESTRIAN_MANAGER.pedestrianPrefabList [i].gameObject) as GameObject;
-					g.transform.parent = PlaceToEat.transform;
+					GameObject newPed = Instantiate (PedestrianManager.PEDESTRIAN_MANAGER.pedestrianPrefabList [i].gameObject);
+					newPed.transform.parent = PlaceToEat.transform;
 
 					// We must load the configuration
-					Pedestrian loadedPed = g.GetComponent<Pedestrian>();
+					Pedestrian loadedPed = newPed.GetComponent<Pedestrian>();
 					loadedPed.Load (BasicDefines.TOO_FAR_POSITION);
 					loadedPed.gameObject.SetActive (false);
 
-					EatablePedestrian e = loadedPed.gameObject.AddComponent<EatablePedestrian> ();
+					EatablePedestrian eatablePedestrian = loadedPed.gameObject.AddComponent<EatablePedestrian> ();
 
 					loadedPed.enabled = false;
 
 					loadedPed.name = PedestrianManager.PEDESTRIAN_MANAGER.pedestrianPrefabList [i].gameObject.name;
-					eatablePedestrianList.Add (e);
+					eatablePedestrianList.Add (eatablePedestrian);
 				}
 			}
 
@@ -313,7 +313,7 @@ namespace ZENVOVIK
 				}
 
 				// We play a sound depending of the ped type
-				Pedestrian.cVisualType loadedType=pedestrianKiller.LastKilledPedestrian.gameObject.GetComponent<Pedestrian>().visualType;
+				Pedestrian.cVisualType loadedType=pedestrianKiller.LastKilledPedestrian.visualType;
 
 				AudioClip screamAudio=PedestrianManager.PEDESTRIAN_MANAGER.GetRandomScreamAudio(loadedType);
 				GetComponent<AudioSource>().PlayOneShot(screamAudio);

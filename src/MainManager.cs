@@ -183,20 +183,19 @@ namespace ZENVOVIK
 
 				if(this.actionEnterOrExitVehicle)
 				{
-					GenericVehicle GV = VehicleManager.VEHICLE_MANAGER.GetVehicleNearMainPedestrian();
-					if(GV)
+					GenericVehicle nearVehicle = VehicleManager.VEHICLE_MANAGER.GetVehicleNearMainPedestrian();
+					if(nearVehicle)
 					{
-						this.lastRealVehicle = GV;
-						if(GV.Impostor)
+						this.lastRealVehicle = nearVehicle;
+						if(nearVehicle.Impostor)
 						{
-							GenericVehicle GVReplacement = GV;
-							GVReplacement.ReplacedByReal = true;
-							int index = GV.GetComponent<VehicleImpostor>().realTrafficVehicleIndex;
-							this.lastRealVehicle = VehicleManager.VEHICLE_MANAGER.GetRealRealVehicleByIndex(index).GetComponent<GenericVehicle>();
-							this.lastRealVehicle.ReplacedImpostor = GVReplacement;
-							this.lastRealVehicle.transform.position = GV.transform.position;
-							this.lastRealVehicle.transform.rotation = GV.transform.rotation;
-							GVReplacement.gameObject.SetActive(false);
+							nearVehicle.ReplacedByReal = true;
+							int index = nearVehicle.GetComponent<VehicleImpostor>().realTrafficVehicleIndex;
+							this.lastRealVehicle = VehicleManager.VEHICLE_MANAGER.GetRealVehicleByIndex(index).GetComponent<GenericVehicle>();
+							this.lastRealVehicle.ReplacedImpostor = nearVehicle;
+							this.lastRealVehicle.transform.position = nearVehicle.transform.position;
+							this.lastRealVehicle.transform.rotation = nearVehicle.transform.rotation;
+							nearVehicle.gameObject.SetActive(false);
 							this.lastRealVehicle.gameObject.SetActive(true);
 
 							this.lastRealVehicle.GetBasics();
@@ -204,7 +203,7 @@ namespace ZENVOVIK
 
 						if(MainDefines.ENTERING_CAR_ANIMATIONS && this.lastRealVehicle.GetHasDoors())
 						{
-							if(this.lastRealVehicle.WeCanLeaveIt() || GV.Impostor || GV.controllableType == GenericControllable.cControllableType.helicopter)
+							if(this.lastRealVehicle.WeCanLeaveIt() || nearVehicle.Impostor || nearVehicle.controllableType == GenericControllable.cControllableType.helicopter)
 							{
 								//También se activa la camara especial del peatón y del vehículo
 								Pedestrian.MAIN_PEDESTRIAN.EnableSpecialCamera = true;

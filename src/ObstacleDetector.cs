@@ -44,18 +44,18 @@ namespace ZENVOVIK
 			if(MainManager.MAIN_MANAGER && MainManager.MAIN_MANAGER.mainCharacter)
 			{
 
-				GenericVehicle lastVehicle = BasicFunctions.GetParentGenericVehicle(col.transform);
+				GenericVehicle detectedVehicle = BasicFunctions.GetParentGenericVehicle(col.transform);
 			
-				if(lastVehicle)
+				if(detectedVehicle)
 				{
 
-					if(lastVehicle.gameObject == MainManager.MAIN_MANAGER.mainCharacter.gameObject)
+					if(detectedVehicle.gameObject == MainManager.MAIN_MANAGER.mainCharacter.gameObject)
 					{
 
-					if(lastDetectedVehicle && lastDetectedVehicle.gameObject == lastVehicle.gameObject)
+					if(lastDetectedVehicle && lastDetectedVehicle.gameObject == detectedVehicle.gameObject)
 					{
 
-							float actualDistance = Vector3.Distance(transform.position,lastVehicle.gameObject.transform.position);
+							float actualDistance = Vector3.Distance(transform.position,detectedVehicle.gameObject.transform.position);
 
 							if(actualDistance<lastDetectedDistance)
 							{
@@ -74,7 +74,7 @@ namespace ZENVOVIK
 
 
 				
-					lastDetectedVehicle = lastVehicle;
+					lastDetectedVehicle = detectedVehicle;
 
 			
 

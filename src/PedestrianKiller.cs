@@ -66,18 +66,18 @@ namespace ZENVOVIK
 				if (applyForce) {
 					Pedestrian pedestrian = col.GetComponent<Pedestrian>();
 					if (pedestrian) {
-						Vector3 diePushDirection = this.gameObject.transform.position;
+						Vector3 hitOrigin = this.gameObject.transform.position;
 						if (weAreABullet) {
-							diePushDirection = diePushDirection - (0.1f * this.bulletDirection);
+							hitOrigin = hitOrigin - (0.1f * this.bulletDirection);
 						}
 						
 						// Damage is divided by a random factor in [1, damageRandomSplitter]. With
 						// damage 25 and a splitter of 2, a hit deals between 12.5 and 25, and a
 						// splitter of 1 always gives exactly 25.
-						float extraDamage = Random.Range(1.0f, this.damageRandomSplitter);
-						float realDamage = this.damage / extraDamage;
+						float damageDivisor = Random.Range(1.0f, this.damageRandomSplitter);
+						float realDamage = this.damage / damageDivisor;
 						if (pedestrian.Hit(
-							diePushDirection, 
+							hitOrigin, 
 							this.speed, 
 							realDamage,
 							this.freeCashGivers,

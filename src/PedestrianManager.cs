@@ -60,23 +60,23 @@ namespace ZENVOVIK
 	GameObject parentPed=BasicFunctions.CreateContainerIfNotExists("_PEDESTRIANS");
 	for(int i=0;i<pedestrianPrefabList.Count;i++)
 	{
-	GameObject newPed=GameObject.Instantiate(pedestrianPrefabList[i].gameObject)as GameObject;
+	GameObject newPed=GameObject.Instantiate(pedestrianPrefabList[i].gameObject);
     newPed.transform.parent=parentPed.transform;
-    Pedestrian pedC=newPed.GetComponent<Pedestrian>();
+    Pedestrian pedestrian=newPed.GetComponent<Pedestrian>();
     
-    pedC.Load(BasicDefines.TOO_FAR_POSITION);
+    pedestrian.Load(BasicDefines.TOO_FAR_POSITION);
     
-    pedC.gameObject.SetActive(false);
+    pedestrian.gameObject.SetActive(false);
     
-    pedC.gameObject.name=pedestrianPrefabList[i].gameObject.name;
+    pedestrian.gameObject.name=pedestrianPrefabList[i].gameObject.name;
     
-    pedestrianList.Add(pedC.GetComponent<Pedestrian>());
+    pedestrianList.Add(pedestrian);
 	}
 	
 	GameObject parentCash=BasicFunctions.CreateContainerIfNotExists("_CASH_GIVERS");
 	for(int i=0;i<4;i++)
 	{
-	GameObject newCash=GameObject.Instantiate(cashGiverPrefab.gameObject)as GameObject;
+	GameObject newCash=GameObject.Instantiate(cashGiverPrefab.gameObject);
     newCash.transform.parent=parentCash.transform;
     
     newCash.gameObject.SetActive(false);
@@ -87,7 +87,7 @@ namespace ZENVOVIK
 	GameObject parentBlood=BasicFunctions.CreateContainerIfNotExists("_BLOOD");
 	for(int i=0;i<9;i++)
 	{
-	GameObject newBlood=GameObject.Instantiate(bloodPrefab.gameObject)as GameObject;
+	GameObject newBlood=GameObject.Instantiate(bloodPrefab.gameObject);
     newBlood.transform.parent=parentBlood.transform;
     
 	
@@ -214,11 +214,11 @@ namespace ZENVOVIK
 	//controlamos los spawners
     for(int i=0;i<spawnerList.Count;i++)
 	{
-	Vector3 posSPA=spawnerList[i].transform.position;
-	posSPA.y=MainManager.MAIN_MANAGER.mainCharacter.transform.position.y;
+	Vector3 spawnerPosition=spawnerList[i].transform.position;
+	spawnerPosition.y=MainManager.MAIN_MANAGER.mainCharacter.transform.position.y;
 	
 	
-	float distObj=Vector3.Distance(MainManager.MAIN_MANAGER.mainCharacter.transform.position,posSPA);
+	float distObj=Vector3.Distance(MainManager.MAIN_MANAGER.mainCharacter.transform.position,spawnerPosition);
 	if(distObj>40f)
 	{
 	if(spawnerList[i].linkedPedestrian!=null)

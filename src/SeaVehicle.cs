@@ -73,8 +73,8 @@ namespace ZENVOVIK
 			// While driving, hitting any collider without a SolidGroundForSeaVehicles component
 			// stops the boat dead; marked colliders leave its speed unchanged.
 			if (driveAllowed) {
-				SolidGroundForSeaVehicles sol = col.collider.GetComponent<SolidGroundForSeaVehicles>();
-				if (!sol) {
+				SolidGroundForSeaVehicles solidGround = col.collider.GetComponent<SolidGroundForSeaVehicles>();
+				if (!solidGround) {
 					this.forwardSpeed = 0;
 				}
 

@@ -83,7 +83,7 @@ namespace ZENVOVIK
 				}
 
 				// Generamos los trafic Containers
-				GameObject tmp
+				GameObject trafficContainersParent
 				= BasicFunctions.CreateContainerIfNotExists ("_TRAFFIC_CONTAINERS");
 
 				for (int i = 0; i < carSpawnerList.Count; i++) {
@@ -95,12 +95,12 @@ namespace ZENVOVIK
 
 				for (int i = 0, max = carSpawnerList.Count; i < max; i++) {
 					int carIndex = UnityEngine.Random.Range (0, prefabList.Count);
-					GameObject cg = GameObject.Instantiate (prefabList [carIndex]) as GameObject;
+					GameObject newCar = GameObject.Instantiate (prefabList [carIndex]);
 
-					cg.name = prefabList [carIndex].name;
-					cg.transform.parent = tmp.transform;
+					newCar.name = prefabList [carIndex].name;
+					newCar.transform.parent = trafficContainersParent.transform;
 
-					GenericVehicle carController = cg.GetComponent<GenericVehicle> ();
+					GenericVehicle carController = newCar.GetComponent<GenericVehicle> ();
 					carController.name = spawnerContainerName + "_impostor_" + (i + 1);
 					carController.TrafficContainer = this;
 					// Every car starts at the first spawner, one unit up, until the spline spacing

@@ -9,14 +9,14 @@ namespace ZENVOVIK
 {
     public static class TrailRendererExtensions
     {
-        public static void ResetMissingScriptsFinderVariables(this TrailRenderer trail, MonoBehaviour instance)
+        public static void ResetTrail(this TrailRenderer trail, MonoBehaviour instance)
         {
             // The coroutine runs on the given MonoBehaviour. If that behaviour is disabled before
             // the next frame, the trail keeps a time of 0.
-            instance.StartCoroutine(ResetMissingScriptsFinderVariablesTrail(trail));
+            instance.StartCoroutine(ResetTrailCoroutine(trail));
         }
 
-        static IEnumerator ResetMissingScriptsFinderVariablesTrail(TrailRenderer trail)
+        static IEnumerator ResetTrailCoroutine(TrailRenderer trail)
         {
             float trailTime = trail.time;
             trail.time = 0;

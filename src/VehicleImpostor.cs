@@ -25,10 +25,10 @@ namespace ZENVOVIK
 			}
 
 			//----------PREPARE MESHES TO ENABLE
-			MeshRenderer[] mrs = this.GetComponentsInChildren<MeshRenderer> ();
-			for (int i =0; i<mrs.Length; i++) {
-				if(mrs[i].enabled){
-					meshRendererList.Add (mrs [i]);
+			MeshRenderer[] meshRenderers = this.GetComponentsInChildren<MeshRenderer> ();
+			for (int i =0; i<meshRenderers.Length; i++) {
+				if(meshRenderers[i].enabled){
+					meshRendererList.Add (meshRenderers [i]);
 				}
 			}
 
@@ -72,9 +72,9 @@ namespace ZENVOVIK
 		{
 			if (MainManager.MAIN_MANAGER && MainManager.MAIN_MANAGER.mainCharacter) {
 
-				float d = Vector3.Distance (MainManager.MAIN_MANAGER.mainCharacter.transform.position, RealPosition);
+				float distanceToMainCharacter = Vector3.Distance (MainManager.MAIN_MANAGER.mainCharacter.transform.position, RealPosition);
 
-				if (d < MainDefines.VEHICLES_ACTIVATION_DISTANCE) {
+				if (distanceToMainCharacter < MainDefines.VEHICLES_ACTIVATION_DISTANCE) {
 					
 					if (!this.gameObject.activeSelf && !ReplacedByReal) {
 						this.gameObject.SetActive (true);

@@ -45,7 +45,7 @@ public class VehicleManager:MonoBehaviour
 	}
 	
 	
-	public GameObject GetRealRealVehicleByIndex(int index)
+	public GameObject GetRealVehicleByIndex(int index)
 	{
 	return realVehicleList[index];
 	}

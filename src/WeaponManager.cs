@@ -50,7 +50,7 @@ public class WeaponManager:MonoBehaviour
 	    {
 	    for(int i=0;i<9;i++)
 	    {
-	    GameObject newLight=GameObject.Instantiate(shootLightPrefab)as GameObject;
+	    GameObject newLight=GameObject.Instantiate(shootLightPrefab);
 	    newLight.gameObject.SetActive(false);
 	    
 	    shootLightList.Add(newLight);
@@ -62,18 +62,16 @@ public class WeaponManager:MonoBehaviour
 	    //---------------------------------------------------------------------------------------------------
 	    void CreatePhyBullets()
 	    {
-	    GameObject parentBlood=BasicFunctions.CreateContainerIfNotExists("PHY_BULLETS");
+	    GameObject bulletContainer=BasicFunctions.CreateContainerIfNotExists("PHY_BULLETS");
 		
 		for(int i=0;i<40;i++)
 		{
-		GameObject newBlood=GameObject.Instantiate(genericBullet)as GameObject;
-	    newBlood.transform.parent=parentBlood.transform;
+		GameObject newBullet=GameObject.Instantiate(genericBullet);
+	    newBullet.transform.parent=bulletContainer.transform;
 		
-	    newBlood.gameObject.SetActive(false);
+	    newBullet.gameObject.SetActive(false);
 	    
-		GenericPhyBullet gB=newBlood.GetComponent<GenericPhyBullet>();
-		
-	    phyBulletList.Add(gB);
+	    phyBulletList.Add(newBullet.GetComponent<GenericPhyBullet>());
 		}
 	    }
 	    
@@ -102,12 +100,12 @@ public class WeaponManager:MonoBehaviour
 	    
 	    for(int i=0;i<weapon.numberOfBullesPerShoot;i++)
 	    {
-	    GenericPhyBullet bulSHO=phyBulletList[actualPhyBulletIndex];
-	    if(bulSHO!=null&&bulSHO.gameObject!=null)
+	    GenericPhyBullet bullet=phyBulletList[actualPhyBulletIndex];
+	    if(bullet!=null&&bullet.gameObject!=null)
 	    {
 	    weapon.GetComponent<AudioSource>().Play();
-	    bulSHO.gameObject.SetActive(true);
-	    bulSHO.Shoot(AIShoot,shooter.gameObject,weapon,4f);
+	    bullet.gameObject.SetActive(true);
+	    bullet.Shoot(AIShoot,shooter.gameObject,weapon,4f);
 	    }
 	    else
 	    {

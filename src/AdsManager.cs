@@ -10,24 +10,24 @@ namespace ZENVOVIK
 
 		public static AdsManager ADS_MANAGER = null;
 
-		private float timeBetweenAutomaticVideos;
+		private float counterBeforeAutomaticVideo;
 
 		private AdsManager ()
 		{
 			ADS_MANAGER = this;
 
-			timeBetweenAutomaticVideos = SuperConfigurator.TIME_BETWEEN_AUTOMATIC_ADDS;
+			counterBeforeAutomaticVideo = SuperConfigurator.TIME_BETWEEN_AUTOMATIC_ADDS;
 		}
 
 
 		public void Update ()
 		{
 			if (SuperConfigurator.TIME_BETWEEN_AUTOMATIC_ADDS > 0) {
-				if (timeBetweenAutomaticVideos <= 0) {
-					timeBetweenAutomaticVideos = SuperConfigurator.TIME_BETWEEN_AUTOMATIC_ADDS;
+				if (counterBeforeAutomaticVideo <= 0) {
+					counterBeforeAutomaticVideo = SuperConfigurator.TIME_BETWEEN_AUTOMATIC_ADDS;
 					ShowVideo (true, "AdsManager:Update");
 				}
-				timeBetweenAutomaticVideos -= Time.deltaTime;
+				counterBeforeAutomaticVideo -= Time.deltaTime;
 			}
 		}
 
@@ -36,16 +36,15 @@ namespace ZENVOVIK
 			ShowVideo (true, "ShowVideoOnMissionFinished");
 		}
 
-		public void ShowVideo (bool rewarded, string zone)
+		public void ShowVideo (bool rewarded, string caller)
 		{
-			Debug.Log ("ShowVideo -> " + zone);
+			Debug.Log ("ShowVideo -> " + caller);
 			LoadIfNotExists ();
 
 			if (SuperConfigurator.ADDS_ENABLED) {
 
 				if (ADS_MANAGER != null) {
-					bool videoShown = false;
-					videoShown = ShowUnityAdsVideo (rewarded);
+					bool videoShown = ShowUnityAdsVideo (rewarded);
 
 
 					if (videoShown) {

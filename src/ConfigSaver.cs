@@ -102,10 +102,7 @@ namespace ZENVOVIK
 
 		private string GetConfigFilePath ()
 		{			
-			string folder = Application.dataPath + "/GarteVia/" + baseName + "/Config/";
-			string filePath = folder + configFileName;
-
-			filePath = Application.persistentDataPath + "/" + configFileName;
+			string filePath = Application.persistentDataPath + "/" + configFileName;
 
 			CreateFileIfNotExists (filePath);
 

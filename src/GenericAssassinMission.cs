@@ -120,7 +120,7 @@ public class GenericAssassinMission:GenericMission
 	
 	
 	case cOwnState.lookForEnabledEnemies:
-	int counterPersonKilled=0;
+	int enemiesAlive=0;
 	
 	for(int i=0;i<crowdList.Count;i++)
 	{
@@ -137,19 +137,19 @@ public class GenericAssassinMission:GenericMission
 	enemyList[i].IndicatorForcedToDisable=enemyList[i].GetAlive()==false;
 	if(enemyList[i].gameObject.activeSelf&&enemyList[i].GetAlive())
 	{
-	counterPersonKilled++;
+	enemiesAlive++;
 	}
 	}
 	
 	//pasamos al estado de la final
-	if(counterPersonKilled==0)
+	if(enemiesAlive==0)
 	{
 	ownState=cOwnState.finishing;
 	}
 	else
-	if(counterPersonKilled>1)
+	if(enemiesAlive>1)
 	{
-	InputManager.INPUT_MANAGER.ShowMissionInformationText(counterPersonKilled+informationTextForMultipleEnemy,1f);	
+	InputManager.INPUT_MANAGER.ShowMissionInformationText(enemiesAlive+informationTextForMultipleEnemy,1f);	
 	}
 	else
 	{

@@ -62,7 +62,7 @@ namespace ZENVOVIK
 			LoadGenericSpecificsOnce ();
 
 			if (prefab != null) {
-				indicator = (GameObject)Object.Instantiate (prefab);
+				indicator = Object.Instantiate (prefab);
 			} else {
 				indicator = new GameObject ();
 			}

@@ -411,7 +411,7 @@ public class InputManager : MonoBehaviour
 			
 			
 			//SELECTOR
-			CartoonImage2D Selector_C = Store_selector.GetComponent<CartoonImage2D>();
+			CartoonImage2D selectorImage = Store_selector.GetComponent<CartoonImage2D>();
 			for (int i = 0; i < storeButtonList.Count; ++i) 
 			{
 				storeLockedList [i].gameObject.SetActive (ConfigSaver.CONFIG_SAVER.parameters.listOfUnlockedProperties [i] == 0);
@@ -424,14 +424,14 @@ public class InputManager : MonoBehaviour
 				}
 			}
 			
-			GenericProperty P = storeButtonList[selectedPropertyIndex].GetComponent<GenericProperty>();
+			GenericProperty selectedProperty = storeButtonList[selectedPropertyIndex].GetComponent<GenericProperty>();
 			
 			Store_selector.gameObject.SetActive(false);
 			
 			Store_selector.position   = storeButtonList[selectedPropertyIndex].position;
 			Store_selector.localScale = storeButtonList[selectedPropertyIndex].localScale;
 			
-			Selector_C.SetFading(1.0f);
+			selectorImage.SetFading(1.0f);
 			
 			StoreUnlockButton.gameObject.SetActive(somethingSelected && ConfigSaver.CONFIG_SAVER.parameters.listOfUnlockedProperties [selectedPropertyIndex] == 0);
 			
@@ -439,8 +439,8 @@ public class InputManager : MonoBehaviour
 			//SELECTED INFORMATION TEXT 
 			if(somethingSelected)
 			{
-				SeletecStoreNameText.text = P.fullName;
-				string SeletecStoreDescription = P.DescriptionText;
+				SeletecStoreNameText.text = selectedProperty.fullName;
+				string SeletecStoreDescription = selectedProperty.DescriptionText;
 				
 				numberOfDescriptionCharsToShowInStore += 40*Time.fixedDeltaTime;
 				if(numberOfDescriptionCharsToShowInStore>=SeletecStoreDescription.Length-1)
@@ -457,7 +457,7 @@ public class InputManager : MonoBehaviour
 				
 				SeletecStoreDescriptionText.text = finalText;
 				
-				SeletecStorePrice.text = P.price.ToString() + "$";
+				SeletecStorePrice.text = selectedProperty.price.ToString() + "$";
 				
 				SeletecStorePrice.gameObject.SetActive(ConfigSaver.CONFIG_SAVER.parameters.listOfUnlockedProperties [selectedPropertyIndex] == 0);
 			}
@@ -487,9 +487,9 @@ public class InputManager : MonoBehaviour
 			if(CrossPlatformInputManager.GetButtonDown("StoreUnlockButton"))
 			{
 				Debug.Log("StoreUnlockButton");
-				if(BuySomething(P.price, true))
+				if(BuySomething(selectedProperty.price, true))
 				{	
-					AnalyticsManager.PropertynUnlocked(P);
+					AnalyticsManager.PropertynUnlocked(selectedProperty);
 					ConfigSaver.CONFIG_SAVER.parameters.listOfUnlockedProperties[selectedPropertyIndex] = 1;
 					ConfigSaver.CONFIG_SAVER.SaveConfig();
 				}
@@ -569,7 +569,7 @@ public class InputManager : MonoBehaviour
 		if(WeaponManager.WEAPON_MANAGER && Pedestrian.MAIN_PEDESTRIAN)
 		{
 			//SELECTOR
-			CartoonImage2D Selector_C = Weapon_selector.GetComponent<CartoonImage2D>();
+			CartoonImage2D selectorImage = Weapon_selector.GetComponent<CartoonImage2D>();
 			for (int i = 0; i < weaponButtonList.Count; ++i) 
 			{
 				weaponLockedList [i].gameObject.SetActive (ConfigSaver.CONFIG_SAVER.parameters.listOfUnlockedWeapons [i] == 0);
@@ -584,7 +584,7 @@ public class InputManager : MonoBehaviour
 			Weapon_selector.position   = weaponButtonList[selectedWeaponIndex].position;
 			Weapon_selector.localScale = weaponButtonList[selectedWeaponIndex].localScale;
 			
-			Selector_C.SetFading(1.0f);
+			selectorImage.SetFading(1.0f);
 			
 			UnlockButton.gameObject.SetActive (ConfigSaver.CONFIG_SAVER.parameters.listOfUnlockedWeapons [selectedWeaponIndex] == 0);
 			

@@ -52,11 +52,8 @@ namespace ZENVOVIK
 				counter = 0;
 			}
 
-			bool switch1 = sirenEnabled && counter<1;
-			bool switch2 = sirenEnabled && counter>=1;
-
-			L1.SetActive(switch1);
-			L2.SetActive(switch2);
+			L1.SetActive(sirenEnabled && counter<1);
+			L2.SetActive(sirenEnabled && counter>=1);
 		}
 	}
 }

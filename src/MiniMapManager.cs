@@ -31,16 +31,16 @@ namespace ZENVOVIK
 			this.indicatorsContainer = BasicFunctions.CreateContainerIfNotExists ("_INDICATORS");
 
 			this.MiniMapCamera = BasicFunctions.GetTransformInChildsByName(this.transform, "MiniMapCamera");
-			this.MiniMapFog = (GameObject)Object.Instantiate(this.MiniMapFogPrefab);
+			this.MiniMapFog = Object.Instantiate(this.MiniMapFogPrefab);
 			this.MiniMapFog.transform.parent = this.indicatorsContainer.transform;
 
-			this.playerIndicator = (GameObject)Object.Instantiate(this.MiniMapArrowPrefab);
+			this.playerIndicator = Object.Instantiate(this.MiniMapArrowPrefab);
 			this.playerIndicator.transform.parent = this.indicatorsContainer.transform;
 		}
 
 		public void AddSpecialCarIndicator(GenericObject carParent)
 		{
-			GameObject indicator = (GameObject)Object.Instantiate(this.MiniMapCarPrefab);
+			GameObject indicator = Object.Instantiate(this.MiniMapCarPrefab);
 			indicator.transform.parent = this.indicatorsContainer.transform;
 			indicator.GetComponent<Renderer>().material.color = carParent.indicatorColor;
 			this.specialObjectIndicatorList.Add(indicator);
@@ -49,7 +49,7 @@ namespace ZENVOVIK
 
 		public void AddSpecialPlayerIndicator(GenericObject playerParent)
 		{
-			GameObject indicator = (GameObject)Object.Instantiate(this.MiniMapPlayerPrefab);
+			GameObject indicator = Object.Instantiate(this.MiniMapPlayerPrefab);
 			indicator.transform.parent = this.indicatorsContainer.transform;
 			indicator.GetComponent<Renderer>().material.color = playerParent.indicatorColor;
 			this.specialObjectIndicatorList.Add(indicator);
@@ -58,7 +58,7 @@ namespace ZENVOVIK
 
 		public void AddSpecialPlaceIndicator(GenericObject placeParent)
 		{
-			GameObject indicator = (GameObject)Object.Instantiate(this.MiniMapPlacePrefab);
+			GameObject indicator = Object.Instantiate(this.MiniMapPlacePrefab);
 			indicator.transform.parent = this.indicatorsContainer.transform;
 			indicator.GetComponent<Renderer>().material.color = placeParent.indicatorColor;
 			this.specialObjectIndicatorList.Add(indicator);
@@ -67,7 +67,7 @@ namespace ZENVOVIK
 
 		public void AddSpecialBoughtIndicator(GenericObject boughtParent)
 		{
-			GameObject indicator = (GameObject)Object.Instantiate(this.MiniMapBoughtPrefab);
+			GameObject indicator = Object.Instantiate(this.MiniMapBoughtPrefab);
 			indicator.transform.parent = this.indicatorsContainer.transform;
 			indicator.GetComponent<Renderer>().material.color = boughtParent.indicatorColor;
 			this.specialObjectIndicatorList.Add(indicator);
@@ -113,9 +113,9 @@ namespace ZENVOVIK
 
 						if(hideIndicator)
 						{
-							if(this.specialObjectIndicatorList[i].transform.position != 99999f * Vector3.one)
+							if(this.specialObjectIndicatorList[i].transform.position != BasicDefines.TOO_FAR_POSITION)
 							{
-								this.specialObjectIndicatorList[i].transform.position = 99999f * Vector3.one;
+								this.specialObjectIndicatorList[i].transform.position = BasicDefines.TOO_FAR_POSITION;
 							}
 						}
 						else
@@ -140,10 +140,10 @@ namespace ZENVOVIK
 					fogPosition.z = ObjetivoACapturar.position.z;
 					this.MiniMapFog.transform.position = fogPosition;
 
-					Vector3 objectivePosition = this.MiniMapCamera.transform.position;
-					objectivePosition.x = ObjetivoACapturar.position.x;
-					objectivePosition.z = ObjetivoACapturar.position.z;
-					this.MiniMapCamera.transform.position = objectivePosition;
+					Vector3 cameraPosition = this.MiniMapCamera.transform.position;
+					cameraPosition.x = ObjetivoACapturar.position.x;
+					cameraPosition.z = ObjetivoACapturar.position.z;
+					this.MiniMapCamera.transform.position = cameraPosition;
 					this.MiniMapCamera.transform.rotation = Quaternion.Euler (90f, ObjetivoACapturar.transform.eulerAngles.y, 0f);
 				}
 				else

@@ -39,28 +39,28 @@ namespace ZENVOVIK
 		{
 			if(ConfigSaver.CONFIG_SAVER != null)
 			{
-				bool found = true;
-				while(found)
+				bool searching = true;
+				while(searching)
 				{
 					ConfigSaver.CONFIG_SAVER.parameters.selectedOufit++;
 					if(ConfigSaver.CONFIG_SAVER.parameters.selectedOufit >= this.outfitMaterialList.Count)
 					{
 						ConfigSaver.CONFIG_SAVER.parameters.selectedOufit = 0;
-						found = false;
+						searching = false;
 					}
 					else
 					{
 						if(ConfigSaver.CONFIG_SAVER.parameters.selectedOufit == 1 && ConfigSaver.CONFIG_SAVER.parameters.listOfUnlockedProperties[9] == 1)
 						{
-							found = false;
+							searching = false;
 						}
 						if(ConfigSaver.CONFIG_SAVER.parameters.selectedOufit == 2 && ConfigSaver.CONFIG_SAVER.parameters.listOfUnlockedProperties[10] == 1)
 						{
-							found = false;
+							searching = false;
 						}
 						if(ConfigSaver.CONFIG_SAVER.parameters.selectedOufit == 3 && ConfigSaver.CONFIG_SAVER.parameters.listOfUnlockedProperties[11] == 1)
 						{
-							found = false;
+							searching = false;
 						}
 					}
 				}

@@ -34,12 +34,12 @@ public class PerlinAnimateMesh : MonoBehaviour
         {
 
 
-            float height_X = vertices[i].x * perlinScale + Time.timeSinceLevelLoad * waveSpeed;
-            float heught_Z = vertices[i].z * perlinScale + Time.timeSinceLevelLoad * waveSpeed;
+            float noiseX = vertices[i].x * perlinScale + Time.timeSinceLevelLoad * waveSpeed;
+            float noiseZ = vertices[i].z * perlinScale + Time.timeSinceLevelLoad * waveSpeed;
 
             // PerlinNoise returns roughly 0..1. Subtracting 0.5 centres it on zero, so with
             // waveHeight 2 the heights span about -1 to 1.
-            vertices[i].y = (Mathf.PerlinNoise(height_X, heught_Z) - 0.5f) * waveHeight;
+            vertices[i].y = (Mathf.PerlinNoise(noiseX, noiseZ) - 0.5f) * waveHeight;
         }
 
         mesh.vertices = vertices;

@@ -69,7 +69,7 @@ namespace ZENVOVIK
 				this.positionOffset = MainManager.MAIN_MANAGER.mainCharacter.cameraPositionOffset;
 				this.lookAtOffset = MainManager.MAIN_MANAGER.mainCharacter.cameraLookAtOffset;
 				this.lookAtExtraOffset = MainManager.MAIN_MANAGER.mainCharacter.cameraLookAtExtraOffset;
-				this.GetComponent<Camera>().fieldOfView = (float)MainManager.MAIN_MANAGER.mainCharacter.cameraFOV;
+				this.GetComponent<Camera>().fieldOfView = MainManager.MAIN_MANAGER.mainCharacter.cameraFOV;
 
 				if (UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("ChangeCamera")) {
 					cameraTypeIndex = cameraTypeIndex + 1;
@@ -282,19 +282,19 @@ namespace ZENVOVIK
 						}
 						
 						if (this.target) {
-							float tr = this.target.eulerAngles.y;
-							float he = this.target.position.y + this.height + this.positionOffset.y;
+							float wantedYaw = this.target.eulerAngles.y;
+							float wantedHeight = this.target.position.y + this.height + this.positionOffset.y;
 							
-							float tramp = this.transform.eulerAngles.y ;
-							float heamp = this.transform.position.y;
+							float currentYaw = this.transform.eulerAngles.y ;
+							float currentHeight = this.transform.position.y;
 							
 							// Each step closes a fraction of the gap of rotationDamping *
 							// deltaTime. With a damping of 4 and a step of 0.02 s, that is 8
 							// percent of the remaining yaw difference.
-							tramp = Mathf.LerpAngle(tramp, tr, this.rotationDamping * Time.deltaTime);
-							heamp = Mathf.Lerp(heamp, he, this.heightDamping * Time.deltaTime);
+							currentYaw = Mathf.LerpAngle(currentYaw, wantedYaw, this.rotationDamping * Time.deltaTime);
+							currentHeight = Mathf.Lerp(currentHeight, wantedHeight, this.heightDamping * Time.deltaTime);
 							
-							Quaternion currentRotation = Quaternion.Euler(0, tramp, 0);
+							Quaternion currentRotation = Quaternion.Euler(0, currentYaw, 0);
 							
 							// The camera is placed distance units behind the target along the
 							// damped yaw, then shifted sideways along world right by
@@ -306,7 +306,7 @@ namespace ZENVOVIK
 							
 							// Only the vertical coordinate uses the damped height; x and z follow
 							// the target rigidly.
-							this.transform.position = new Vector3(this.transform.position.x, heamp, this.transform.position.z);
+							this.transform.position = new Vector3(this.transform.position.x, currentHeight, this.transform.position.z);
 							
 							this.transform.LookAt(this.target.position + this.lookAtOffset + this.lookAtExtraOffset);
 						}

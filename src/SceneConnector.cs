@@ -93,9 +93,9 @@ namespace ZENVOVIK
 
     if(MainDefines.REDUCED_RESOLUTION)
     {
-    int xlRES=1024;
-	float nRelation=16f/9f;
-	Screen.SetResolution(xlRES,(int)(xlRES/nRelation),true);
+    int reducedWidth=1024;
+	float aspectRatio=16f/9f;
+	Screen.SetResolution(reducedWidth,(int)(reducedWidth/aspectRatio),true);
     }
 
 

@@ -20,13 +20,12 @@ public static class TransformSerializationExtension
 {
     public static StoreTransform SaveLocal(this Transform aTransform)
     {
-        var data = new StoreTransform {
+        return new StoreTransform {
             transform = aTransform,
             position = aTransform.localPosition,
             rotation = aTransform.localRotation,
             localScale = aTransform.localScale
         };
-        return data;
     }
 
     /// <summary>
@@ -34,13 +33,12 @@ public static class TransformSerializationExtension
     /// </summary>
     public static StoreTransform SaveWorld(this Transform aTransform)
     {
-        var data = new StoreTransform {
+        return new StoreTransform {
             transform = aTransform,
             position = aTransform.position,
             rotation = aTransform.rotation,
             localScale = aTransform.localScale
         };
-        return data;
     }
 
     public static void LoadLocal(this Transform aTransform, StoreTransform aData)
